@@ -49,7 +49,7 @@ namespace RenvoTro
         public WindowEx ShowMsgWnd { get; set; } = null;
         public MobileLockAppTip MobileLockAppTip { get; set; } = null;
 
-        private BackgroundTCPListiener backgroundTCPListiener; //后台TCP侦听窗口
+        private BackgroundTCPListener backgroundTCPListiener; //后台TCP侦听窗口
         private Thread threadBackgroundTCPListiener;//后台TCP侦听线程
         public MainWindow()
         {
@@ -137,7 +137,7 @@ namespace RenvoTro
             // Start does not hold up window startup.
             threadBackgroundTCPListiener = new Thread(new ThreadStart(() =>
             {
-                backgroundTCPListiener = new BackgroundTCPListiener();
+                backgroundTCPListiener = new BackgroundTCPListener();
                 backgroundTCPListiener.Start();
             }));
             threadBackgroundTCPListiener.Name = "Backgroud_TCP_Listerer";

@@ -18,9 +18,6 @@ using RenvoTro.Model;
 using RenvoTro.Utils;
 using RenvoTro.View;
 using RenvoTro.ViewModel;
-using RenvoTro.ViewModel.ActionCore;
-using RenvoTro.ViewModel.ExceptionExtend;
-using static SigmaControl.Waver.Waver;
 using Path = System.IO.Path;
 
 namespace RenvoTro.Common

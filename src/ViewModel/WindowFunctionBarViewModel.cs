@@ -16,7 +16,7 @@ namespace RenvoTro.ViewModel
     {
         private Visibility _homeVisibility = Visibility.Collapsed;
         private bool _homePopupTip = false;
-        private System.Windows.Media.ImageSource _loginStateImage = ImageUtils.BitmapToBitmapImage(Resources.icon_unlogin);
+        private System.Windows.Media.ImageSource _loginStateImage = ImageUtils.BitmapToBitmapImage(Properties.Resources.icon_unlogin);
         /// <summary>
         /// Left uninitialised, _buyVipVisibility and _loginBtnVisibility start as
         /// Visibility.Visible, the enum's zero value, while logout and the repair item start
