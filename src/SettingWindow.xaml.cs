@@ -7,7 +7,6 @@ using System.Windows.Media;
 using RenvoTro.Common;
 using RenvoTro.Model;
 using RenvoTro.Resources.Style;
-using RenvoTro.Resources.Style.Insert;
 using RenvoTro.View;
 using RenvoTro.ViewModel;
 
@@ -113,6 +112,15 @@ namespace RenvoTro
         private void ColorPicker_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             SetWatermarkColorVal(ColorPicker.SelectColor.Color);
+        }
+
+        /// <summary>
+        /// The window is shown again later, so closing only hides it.
+        /// </summary>
+        private void SettingWindow_Closing(object sender, CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
         }
 
         public void SetWatermarkColorVal(Color color)
