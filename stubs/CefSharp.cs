@@ -12,8 +12,6 @@ namespace CefSharp
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public FrameLoadEndEventArgs(string url) { Url = url; }
-        public string Url { get; private set; }
     }
 
     public static class Cef
@@ -46,7 +44,7 @@ namespace CefSharp.WinForms
         public ChromiumWebBrowser(string address)
         {
             ScriptErrorsSuppressed = true;
-            DocumentCompleted += (s, e) => FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(e.Url.ToString()));
+            DocumentCompleted += (s, e) => FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs());
             Load(address);
         }
 
