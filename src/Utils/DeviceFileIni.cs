@@ -117,8 +117,9 @@ namespace RenvoTro.Utils
                         break;
 
                     case 3:
-                        if (IsSpaceOrTabChar(ch)) cp++;
-                        else LineBuf.Right = LineBuf.Right + ch.ToString();
+                        if (IsSpaceOrTabChar(ch)) continue;
+                        LineBuf.Right = ch.ToString();
+                        cp++;
                         break;
 
                     case 4:

@@ -48,13 +48,14 @@ namespace RenvoTro.Tests
         [Fact]
         public void BlanksAroundTheSignDuplicatesAndTheFullRewrite()
         {
-            File.WriteAllText(path, "KEY_A = 1\r\nKEY_B\t=\t2 3\r\nKEY_A=5\r\n");
+            File.WriteAllText(path, "KEY_A = 1\r\nKEY_B\t=\t2 3\r\nKEY_A=5\r\nKEY_D=My Live Room\r\n");
 
             Assert.Equal("5", DeviceConfigSetting.GetStringValByKey(path, "KEY_A"));
             Assert.Equal("2 3", DeviceConfigSetting.GetStringValByKey(path, "KEY_B"));
+            Assert.Equal("My Live Room", DeviceConfigSetting.GetStringValByKey(path, "KEY_D"));
 
             DeviceConfigSetting.SetKeyAndVal(path, "KEY_C", null);
-            Assert.Equal("KEY_A=5\r\nKEY_B=2 3\r\nKEY_C=\r\n", File.ReadAllText(path));
+            Assert.Equal("KEY_A=5\r\nKEY_B=2 3\r\nKEY_D=My Live Room\r\nKEY_C=\r\n", File.ReadAllText(path));
         }
     }
 }
