@@ -210,7 +210,8 @@ namespace RenvoTro.View
 
         /// <summary>
         ///     Makes this window the one the settings window acts on, loads its saved settings into
-        ///     the settings view model and, when show is true, shows the settings window.
+        ///     the settings view model when it has a device file and, when show is true, shows the
+        ///     settings window.
         /// </summary>
         /// <param name="show">Whether to show the settings window.</param>
         public void RefreshSettingsDataAndUI(bool show)
@@ -218,42 +219,45 @@ namespace RenvoTro.View
             mainWindow.SettingDisWnd = this;
             SettingWindowViewModel settingWindowVM = mainWindow.SettingWindowVM;
 
-            if (WebUserHandler.IsVip())
-            {
-                settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_VIP, Constants.DEFUALT_RESOLUTION_VAL);
-                settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_VIP, Constants.DEFUALT_QUALITY_VAL);
-                settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_VIP, Constants.DEFUALT_FPS_VAL);
-                settingWindowVM.SoundRadioChecked = ReadInt(DeviceConfigSetting.KEY_SOUND_SETTIG_VIP, Constants.DEFUALT_SOUND_MODE_VAL);
-                settingWindowVM.Brightness = ReadInt(DeviceConfigSetting.KEY_BRIGHTNESS_VIP, Constants.DEFUALT_BRIGHTNESS_VIP_VAL);
-                settingWindowVM.Saturation = ReadInt(DeviceConfigSetting.KEY_SATURATION_VIP, Constants.DEFUALT_SATURATION_VIP_VAL);
-                settingWindowVM.Contrast = ReadInt(DeviceConfigSetting.KEY_CONTRAST_VIP, Constants.DEFUALT_CONTRAST_VIP_VAL);
-                settingWindowVM.IsShowWatermark = StringUtils.ParseBool(ConfigSetting.GetStringValByKey(DeviceConfigSetting.KEY_WATER_MARK_VIP), Constants.DEFUALT_WATER_MASK_SHOW_VAL);
-                string waterMask = StringUtils.IsNullOrEmpty(DeviceConfigPath) ? null : DeviceConfigSetting.GetStringValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_WATER_MASK_SHOW_TEXT_VIP);
-                if (!StringUtils.IsNullOrEmpty(waterMask))
-                {
-                    settingWindowVM.WaterMask = waterMask;
-                }
-            }
-            else
-            {
-                // Sound volume, brightness, saturation and contrast are saved for VIP users only.
-                settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_NOT_VIP, Constants.DEFUALT_RESOLUTION_VAL);
-                settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_NOT_VIP, Constants.DEFUALT_QUALITY_VAL);
-                settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_NOT_VIP, Constants.DEFUALT_FPS_VAL);
-                settingWindowVM.SoundRadioChecked = Constants.DEFUALT_SOUND_MODE_VAL;
-                settingWindowVM.Brightness = Constants.DEFUALT_BRIGHTNESS_VAL;
-                settingWindowVM.Saturation = Constants.DEFUALT_SATURATION_VAL;
-                settingWindowVM.Contrast = Constants.DEFUALT_CONTRAST_VAL;
-                settingWindowVM.IsShowWatermark = Constants.DEFUALT_WATER_MASK_SHOW_VAL;
-            }
-
-            //所有用户
-            settingWindowVM.SoundIsOpened = ReadBool(DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, Constants.DEFUALT_SOUND_OPENED_VAL);
-            settingWindowVM.DecodingModeRadioChecked = ReadInt(DeviceConfigSetting.KEY_DECODING_MODE, Constants.DEFUALT_DECODING_MODE_VAL);
-            DisplayScreenPageVM.SoundIsOpened = settingWindowVM.SoundIsOpened;
-
             //有设备文件时才显示设备相关的设置
             bool hasDeviceFile = !StringUtils.IsNullOrEmpty(DeviceConfigPath) && File.Exists(DeviceConfigPath);
+            if (hasDeviceFile)
+            {
+                if (WebUserHandler.IsVip())
+                {
+                    settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_VIP, Constants.DEFUALT_RESOLUTION_VAL);
+                    settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_VIP, Constants.DEFUALT_QUALITY_VAL);
+                    settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_VIP, Constants.DEFUALT_FPS_VAL);
+                    settingWindowVM.SoundRadioChecked = ReadInt(DeviceConfigSetting.KEY_SOUND_SETTIG_VIP, Constants.DEFUALT_SOUND_MODE_VAL);
+                    settingWindowVM.Brightness = ReadInt(DeviceConfigSetting.KEY_BRIGHTNESS_VIP, Constants.DEFUALT_BRIGHTNESS_VIP_VAL);
+                    settingWindowVM.Saturation = ReadInt(DeviceConfigSetting.KEY_SATURATION_VIP, Constants.DEFUALT_SATURATION_VIP_VAL);
+                    settingWindowVM.Contrast = ReadInt(DeviceConfigSetting.KEY_CONTRAST_VIP, Constants.DEFUALT_CONTRAST_VIP_VAL);
+                    settingWindowVM.IsShowWatermark = StringUtils.ParseBool(ConfigSetting.GetStringValByKey(DeviceConfigSetting.KEY_WATER_MARK_VIP), Constants.DEFUALT_WATER_MASK_SHOW_VAL);
+                    string waterMask = StringUtils.IsNullOrEmpty(DeviceConfigPath) ? null : DeviceConfigSetting.GetStringValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_WATER_MASK_SHOW_TEXT_VIP);
+                    if (!StringUtils.IsNullOrEmpty(waterMask))
+                    {
+                        settingWindowVM.WaterMask = waterMask;
+                    }
+                }
+                else
+                {
+                    // Sound volume, brightness, saturation and contrast are saved for VIP users only.
+                    settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_NOT_VIP, Constants.DEFUALT_RESOLUTION_VAL);
+                    settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_NOT_VIP, Constants.DEFUALT_QUALITY_VAL);
+                    settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_NOT_VIP, Constants.DEFUALT_FPS_VAL);
+                    settingWindowVM.SoundRadioChecked = Constants.DEFUALT_SOUND_MODE_VAL;
+                    settingWindowVM.Brightness = Constants.DEFUALT_BRIGHTNESS_VAL;
+                    settingWindowVM.Saturation = Constants.DEFUALT_SATURATION_VAL;
+                    settingWindowVM.Contrast = Constants.DEFUALT_CONTRAST_VAL;
+                    settingWindowVM.IsShowWatermark = Constants.DEFUALT_WATER_MASK_SHOW_VAL;
+                }
+
+                //所有用户
+                settingWindowVM.SoundIsOpened = ReadBool(DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, Constants.DEFUALT_SOUND_OPENED_VAL);
+                settingWindowVM.DecodingModeRadioChecked = ReadInt(DeviceConfigSetting.KEY_DECODING_MODE, Constants.DEFUALT_DECODING_MODE_VAL);
+                DisplayScreenPageVM.SoundIsOpened = settingWindowVM.SoundIsOpened;
+            }
+
             settingWindowVM.SendSettingWndMessage(49161, hasDeviceFile);
 
             if (show)
