@@ -233,7 +233,7 @@ namespace RenvoTro.View
                     settingWindowVM.Saturation = ReadInt(DeviceConfigSetting.KEY_SATURATION_VIP, Constants.DEFUALT_SATURATION_VIP_VAL);
                     settingWindowVM.Contrast = ReadInt(DeviceConfigSetting.KEY_CONTRAST_VIP, Constants.DEFUALT_CONTRAST_VIP_VAL);
                     settingWindowVM.IsShowWatermark = StringUtils.ParseBool(ConfigSetting.GetStringValByKey(DeviceConfigSetting.KEY_WATER_MARK_VIP), Constants.DEFUALT_WATER_MASK_SHOW_VAL);
-                    string waterMask = StringUtils.IsNullOrEmpty(DeviceConfigPath) ? null : DeviceConfigSetting.GetStringValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_WATER_MASK_SHOW_TEXT_VIP);
+                    string waterMask = DeviceConfigSetting.GetStringValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_WATER_MASK_SHOW_TEXT_VIP);
                     if (!StringUtils.IsNullOrEmpty(waterMask))
                     {
                         settingWindowVM.WaterMask = waterMask;
@@ -253,7 +253,7 @@ namespace RenvoTro.View
                 }
 
                 //所有用户
-                settingWindowVM.SoundIsOpened = ReadBool(DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, Constants.DEFUALT_SOUND_OPENED_VAL);
+                settingWindowVM.SoundIsOpened = DeviceConfigSetting.GetBoolValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, Constants.DEFUALT_SOUND_OPENED_VAL);
                 settingWindowVM.DecodingModeRadioChecked = ReadInt(DeviceConfigSetting.KEY_DECODING_MODE, Constants.DEFUALT_DECODING_MODE_VAL);
                 DisplayScreenPageVM.SoundIsOpened = settingWindowVM.SoundIsOpened;
             }
@@ -277,18 +277,6 @@ namespace RenvoTro.View
                 return defaultValue;
             }
             return DeviceConfigSetting.GetIntValByKey(DeviceConfigPath, key, defaultValue);
-        }
-
-        /// <summary>
-        ///     Reads a flag from the device file; the default while there is no device file.
-        /// </summary>
-        private bool ReadBool(string key, bool defaultValue)
-        {
-            if (StringUtils.IsNullOrEmpty(DeviceConfigPath))
-            {
-                return defaultValue;
-            }
-            return DeviceConfigSetting.GetBoolValByKey(DeviceConfigPath, key, defaultValue);
         }
 
         private void SettingBtn_Click(object sender, RoutedEventArgs e)
