@@ -10,8 +10,9 @@ namespace RenvoTro.Common
     internal class ServerAPICall
     {
         /// <summary>
-        /// These response fields are compared with the value stored under IMPORTANT_NOTIFY_IC. When
-        /// one differs, the "don't tip again" flag is reset so the notice shows again.
+        /// Each of these response fields is compared with its own value, stored under
+        /// IMPORTANT_NOTIFY_IC_ and its name. When one differs, the "don't tip again" flag is reset
+        /// so the notice shows again.
         /// </summary>
         private static List<string> fields = new List<string>() { "version", "message" };
 
@@ -146,9 +147,7 @@ namespace RenvoTro.Common
                             Log.Debug("Notification request - success.");
                             try
                             {
-                                // "version" and "message" are checked in that order against the
-                                // same stored mark, so when both are present the mark ends holding
-                                // the "message" text.
+                                // "version" and "message" each have their own stored mark.
                                 foreach (string key in fields)
                                 {
                                     if (jobj.ContainsKey(key))
@@ -159,10 +158,10 @@ namespace RenvoTro.Common
                                             if (!StringUtils.IsNullOrEmpty(stringIC))
                                             {
                                                 Log.Debug("Notification get version. " + stringIC);
-                                                var stringICMark = ConfigSetting.GetStringValByKey("IMPORTANT_NOTIFY_IC");
+                                                var stringICMark = ConfigSetting.GetStringValByKey("IMPORTANT_NOTIFY_IC_" + key);
                                                 if (StringUtils.IsNullOrEmpty(stringICMark) || !stringICMark.Equals(stringIC))
                                                 {
-                                                    ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_IC", stringIC.ToString());
+                                                    ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_IC_" + key, stringIC.ToString());
                                                     ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_NO_TIP", false.ToString());
                                                 }
                                             }
