@@ -726,14 +726,14 @@ namespace RenvoTro
                     break;
 
                 case (int)SignalID.SwitchToIos://切换到IOS
-                    string dir = Directory.GetCurrentDirectory();
+                    // The iOS executable is looked up in the program's own folder, whatever the
+                    // current directory.
+                    string dir = AppDomain.CurrentDomain.BaseDirectory;
                     if (String.IsNullOrEmpty(dir))
                     {
                         break;
                     }
-                    // The iOS executable is looked up in the current directory, which can differ
-                    // from the program's own folder.
-                    string path = dir + "\\RenvoTro_IOS.exe";
+                    string path = Path.Combine(dir, "RenvoTro_IOS.exe");
                     if (File.Exists(path))
                     {
                         Process.Start(path);
