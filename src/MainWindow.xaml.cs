@@ -267,16 +267,17 @@ namespace RenvoTro
                             }
                         }
 
+                        // A connect event for a sink that is already mirrored opens no second
+                        // window.
+                        if (this.DeviceDictionry.ContainsValue(sink))
+                        {
+                            return;
+                        }
+
                         //创建新窗口
                         DisplayWindow displayWindow = new DisplayWindow(this);
-                        // The window is created and mirrored even when this sink is already in the
-                        // dictionary. In that case it is not added, so later lookups by sink find
-                        // only the first window.
-                        if (!this.DeviceDictionry.ContainsValue(sink))
-                        {
-                            //添加字典
-                            this.DeviceDictionry.Add(displayWindow, sink);
-                        }
+                        //添加字典
+                        this.DeviceDictionry.Add(displayWindow, sink);
                         //更新当前获取的phone大小
                         displayWindow.MobileWidth = wparam;
                         displayWindow.MobileHeight = (int)lparam;
