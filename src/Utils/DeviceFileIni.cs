@@ -35,10 +35,10 @@ namespace RenvoTro.Utils
             try
             {
                 // Any write error is swallowed, so the cache can hold values the file does not.
-                StreamWriter Sw = new StreamWriter(FilePath, false);//是否追加(no)  
-                Sw.Write(data);
-                Sw.Close();
-                Sw.Dispose();
+                using (StreamWriter Sw = new StreamWriter(FilePath, false))//是否追加(no)  
+                {
+                    Sw.Write(data);
+                }
             }
             catch (Exception)
             {
