@@ -44,6 +44,7 @@ namespace RenvoTro.Utils
                     // Expects the command to open with a quote: for "C:\x\b.exe" %1, ".exe" is
                     // found at index 7 and Substring(1, 10) yields C:\x\b.exe.
                     string path = key.GetValue("").ToString();
+                    key.Close();
                     var fileExIndex = path.IndexOf(".exe", StringComparison.Ordinal);
                     if (fileExIndex == -1)
                     {
@@ -262,9 +263,12 @@ namespace RenvoTro.Utils
                     // Only the quotes at either end are trimmed: "C:\b.exe" becomes C:\b.exe,
                     // while a command followed by arguments keeps its inner quote and arguments.
                     browser.Path = key.GetValue(null).ToString().TrimStart('"').TrimEnd('"');
+                    key.Close();
+                    browserKey.Close();
 
                     browsers.Add(browser);
                 }
+                subKey.Close();
 
                 // 获取Edge浏览器
                 InstalledBrowser edgeBrowser = GetEdgeBrowser();
@@ -293,7 +297,9 @@ namespace RenvoTro.Utils
                     // Matches when the package name has a digit or '.' followed by a digit
                     // anywhere, e.g. the "44" in an "_44." segment. A missing value throws, and
                     // the catch turns that into null.
-                    if (Regex.Match(key.GetValue("PackageFullName").ToString(),
+                    string packageName = key.GetValue("PackageFullName").ToString();
+                    key.Close();
+                    if (Regex.Match(packageName,
                                     @"(((([0-9.])\d)+){1})").Success)
                     {
                         return new InstalledBrowser
