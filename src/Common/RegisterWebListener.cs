@@ -112,14 +112,16 @@ namespace RenvoTro.Common
             // CreateSubKey opens keys that already exist, so calling Reg again overwrites the
             // values rather than failing.
             RegistryKey lv1 = Registry.ClassesRoot.CreateSubKey(REG_SUBKEY_LEVEL_1);
-            RegistryKey lv5 = lv1.CreateSubKey(REG_SUBKEY_LEVEL_2)
-                 .CreateSubKey(REG_SUBKEY_LEVEL_3)
-                 .CreateSubKey(REG_SUBKEY_LEVEL_4);
+            RegistryKey lv5 = lv1.CreateSubKey(REG_SUBKEY_LEVEL_2
+                 + "\\" + REG_SUBKEY_LEVEL_3
+                 + "\\" + REG_SUBKEY_LEVEL_4);
             // The empty "URL Protocol" value is what marks this class as a URL protocol for the
             // shell.
             lv1.SetValue("URL Protocol", "");
             string displayPath = Process.GetCurrentProcess().MainModule.FileName;
             lv5.SetValue("", "\"" + displayPath + "\" \"%1\"");
+            lv5.Close();
+            lv1.Close();
             GET_PERMISSION_EXCEPTION = false;
         }
 
