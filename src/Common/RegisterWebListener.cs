@@ -82,16 +82,21 @@ namespace RenvoTro.Common
                     if (lv2 != null)
                     {
                         RegistryKey lv3 = lv2.OpenSubKey(REG_SUBKEY_LEVEL_2, true);
+                        lv2.Close();
                         if (lv3 != null)
                         {
                             RegistryKey lv4 = lv3.OpenSubKey(REG_SUBKEY_LEVEL_3, true);
+                            lv3.Close();
                             if (lv4 != null)
                             {
                                 RegistryKey lv5 = lv4.OpenSubKey(REG_SUBKEY_LEVEL_4, true);
+                                lv4.Close();
+                                object command = lv5?.GetValue("");
+                                lv5?.Close();
                                 // The protocol counts as registered only when the whole
                                 // tcds\shell\open\command chain exists and its default value is
                                 // not empty.
-                                if (lv5 != null && !StringUtils.IsNullOrEmpty(lv5.GetValue("")))
+                                if (lv5 != null && !StringUtils.IsNullOrEmpty(command))
                                 {
                                     return true;
                                 }
