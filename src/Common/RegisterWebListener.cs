@@ -96,7 +96,7 @@ namespace RenvoTro.Common
                                 // The protocol counts as registered only when the whole
                                 // tcds\shell\open\command chain exists and its default value is
                                 // not empty.
-                                if (lv5 != null && !StringUtils.IsNullOrEmpty(command))
+                                if (!StringUtils.IsNullOrEmpty(command))
                                 {
                                     return true;
                                 }
