@@ -34,14 +34,16 @@ namespace RenvoTro.Utils
         {
             try
             {
-                // Any write error is swallowed, so the cache can hold values the file does not.
+                // A write error is logged, not thrown: the cache keeps the new value, and the next
+                // write that succeeds saves it.
                 using (StreamWriter Sw = new StreamWriter(FilePath, false))//是否追加(no)  
                 {
                     Sw.Write(data);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Log.Error(e);
             }
 
             return FilePath;
