@@ -210,8 +210,8 @@ namespace RenvoTro.ViewModel
             }
 
             RegisterWebListener.StartReg(true);
-            // Only the title goes through LanguageUtils here; the message key and "Close" are
-            // passed as they stand.
+            // Only the title goes through LanguageUtils here; ShowMiniSimpleTip looks up the
+            // message key and "Close" itself.
             MessageWindowManager.ShowMiniSimpleTip(false, LanguageUtils.GetLanguageStr("Tip"), "software.develop.mode.regedit.fix.tip", "Close");
         }
 
