@@ -237,7 +237,7 @@ namespace RenvoTro
         {
             switch (message)
             {
-                case 0: //设备连接
+                case Constants.MW_SINK_ON_LINE: //设备连接
                     if (this.DeviceDictionry == null)
                     {
                         break;
@@ -329,7 +329,7 @@ namespace RenvoTro
                     }));
                     break;
 
-                case 1: //设备断开
+                case Constants.MW_SINK_OFF_LINE: //设备断开
                     if (this.DeviceDictionry == null || this.DeviceDictionry.Count <= 0)
                     {
                         break;
@@ -341,7 +341,7 @@ namespace RenvoTro
                     Log.Info("Device off line...");
                     break;
 
-                case 4: //设备认证信息更新
+                case Constants.MW_VIDEO_DEVICE_ID: //设备认证信息更新
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         if (this.DeviceDictionry.ContainsValue(sink))
@@ -378,7 +378,7 @@ namespace RenvoTro
                     }));
                     break;
 
-                case 2: //设备画面大小改变
+                case Constants.MW_VIDEO_SIZE_CHANGE: //设备画面大小改变
                     if (this.DeviceDictionry == null)
                     {
                         break;
@@ -418,10 +418,10 @@ namespace RenvoTro
                     }));
                     break;
 
-                case 3: //录制时间更新
+                case Constants.MW_VIDEO_QUALITY_CHANGE: //录制时间更新
                     break;
 
-                case 5: //设备错误
+                case Constants.MW_ERROR: //设备错误
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         DisplayWindowOffline(sink);
@@ -510,7 +510,7 @@ namespace RenvoTro
                     break;
 
                 case (int)SignalID.ReceiveWebCall://接收web js调用
-                    if ((int)model == 61441)
+                    if ((int)model == Constants.V_MOBILE_CHANGE_SHOW_NAME)
                     {
                         this.DeviceManagerAPI.SetDetectName(obj.ToString());
                     }
@@ -634,7 +634,7 @@ namespace RenvoTro
         {
             switch (model)
             {
-                case 45062:  //刷新账户后更新界面参数设置
+                case Constants.V_VIP_STATU_CHANGED:  //刷新账户后更新界面参数设置
                     if (null != DeviceDictionry && DeviceDictionry.Count > 0)
                     {
                         foreach (var displayWindow in DeviceDictionry.Keys)
@@ -644,18 +644,18 @@ namespace RenvoTro
                     }
                     return;
 
-                case 45063: //Web页面加载完成，更新登录状态
+                case Constants.V_LOGINSTATE_CHANGE: //Web页面加载完成，更新登录状态
                     if (this.WindowFunctionBarVM != null)
                     {
                         switch ((int)parm)
                         {
-                            case 1://注册
+                            case Constants.LOGIN_STATUS_LOGINED://注册
                                 UpdateLoginShowImage(ImageUtils.BitmapToBitmapImage(Properties.Resources.icon_logined));
                                 WindowFunctionBarVM.Islogined = true;
                                 this.SettingWindow.SetWatermarkColorVal((Color)ColorConverter.ConvertFromString(ConfigSetting.GetWatermarkDefColor()));
                                 break;
 
-                            case 2://VIP
+                            case Constants.LOGIN_STATUS_VIP://VIP
                                 UpdateLoginShowImage(ImageUtils.BitmapToBitmapImage(Properties.Resources.icon_logined_vip));
                                 WindowFunctionBarVM.Islogined = true;
                                 this.SettingWindow.SetWatermarkColorVal((Color)ColorConverter.ConvertFromString(ConfigSetting.GetWatermarkColor()));
@@ -670,27 +670,27 @@ namespace RenvoTro
                     }
                     return;
 
-                case 45072:  //Web页面用户退出
-                    if (!"web_js_logout".Equals(parm.ToString()))
+                case Constants.V_WEB_CALL_JS:  //Web页面用户退出
+                    if (!Constants.WEB_CALL_JS_LOGOUT.Equals(parm.ToString()))
                     {
                         return;
                     }
                     this.WebBrowserPage.CallJsByUserLogout();
                     return;
 
-                case 45060: //设置按钮
+                case Constants.V_WND_SHOW_OR_HIDE: //设置按钮
                     this.Show();
                     this.Activate();
                     return;
 
-                case 45061:    //退出按钮
+                case Constants.V_WND_CLOSE:    //退出按钮
                     Application.Current.Shutdown();
                     return;
             }
 
-            // Model codes not handled above are page switches only when they equal 53249. Any
-            // other code is ignored.
-            if (model != 53249)
+            // Model codes not handled above are page switches only when they equal V_CHANGE_PAGE.
+            // Any other code is ignored.
+            if (model != Constants.V_CHANGE_PAGE)
             {
                 return;
             }
@@ -734,7 +734,7 @@ namespace RenvoTro
                     {
                         break;
                     }
-                    string path = Path.Combine(dir, "RenvoTro_IOS.exe");
+                    string path = Path.Combine(dir, Constants.PROCESS_NAME_IOS + ".exe");
                     if (File.Exists(path))
                     {
                         Process.Start(path);
@@ -757,7 +757,7 @@ namespace RenvoTro
         {
             switch (model)
             {
-                case 49156://改变分辨率
+                case Constants.V_SETTING_CHANGE_RESOLUTION://改变分辨率
                     {
                         if (null == this.SettingDisWnd)
                         {
@@ -772,18 +772,18 @@ namespace RenvoTro
                         IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
                         // The second argument to MirrorQuality selects what is changed: 2 for
                         // resolution, 1 for quality and 3 for frame rate.
-                        this.DeviceManagerAPI.MirrorQuality(sink, 2, iResolution);
+                        this.DeviceManagerAPI.MirrorQuality(sink, Constants.CMD_RESOLUTION, iResolution);
                         //存储配置
                         if (WebUserHandler.IsVip())
                         {
                             // VIP and non-VIP settings are stored under separate keys, so
                             // switching membership level does not overwrite the other level's
                             // saved value.
-                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_RESOLUTION_SETTIG_VIP", parm.ToString());
+                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_RESOLUTION_SETTIG_VIP, parm.ToString());
                         }
                         else
                         {
-                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_RESOLUTION_SETTIG_NOT_VIP", parm.ToString());
+                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_RESOLUTION_SETTIG_NOT_VIP, parm.ToString());
                         }
                         Log.Info("change resolution end...");
 
@@ -806,7 +806,7 @@ namespace RenvoTro
                     }
                     break;
 
-                case 49157://改变画质
+                case Constants.V_SETTING_CHANGE_QUALITY://改变画质
                     {
                         if (null == this.SettingDisWnd)
                         {
@@ -819,20 +819,20 @@ namespace RenvoTro
                         }
                         //改变设备镜像画质
                         IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
-                        this.DeviceManagerAPI.MirrorQuality(sink, 1, iQuality);
+                        this.DeviceManagerAPI.MirrorQuality(sink, Constants.CMD_QUALITY, iQuality);
                         //存储配置
                         if (WebUserHandler.IsVip())
                         {
-                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_QUALITY_SETTIG_VIP", parm.ToString());
+                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_QUALITY_SETTIG_VIP, parm.ToString());
                         }
                         else
                         {
-                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_QUALITY_SETTIG_NOT_VIP", parm.ToString());
+                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_QUALITY_SETTIG_NOT_VIP, parm.ToString());
                         }
                     }
                     break;
 
-                case 49185: //改变刷新率
+                case Constants.V_SETTING_CHANGE_FPS: //改变刷新率
                     {
                         if (null == this.SettingDisWnd)
                         {
@@ -845,35 +845,35 @@ namespace RenvoTro
                         }
                         int iFps = int.Parse(parm.ToString());
                         //判断刷新率大小
-                        if (iFps < 20)
+                        if (iFps < Constants.DEFUALT_FPS_MIN_VAL)
                         {
-                            iFps = 20;
+                            iFps = Constants.DEFUALT_FPS_MIN_VAL;
                         }
-                        else if (iFps > 120)
+                        else if (iFps > Constants.DEFUALT_FPS_MAX_VAL)
                         {
-                            iFps = 120;
+                            iFps = Constants.DEFUALT_FPS_MAX_VAL;
                         }
                         //非VIP刷新率只能20
                         if (!WebUserHandler.IsVip())
                         {
-                            if (iFps > 20)
+                            if (iFps > Constants.DEFUALT_FPS_VAL)
                             {
-                                iFps = 20;
+                                iFps = Constants.DEFUALT_FPS_VAL;
                             }
-                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_FPS_SETTIG_NOT_VIP", iFps.ToString());
+                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_FPS_SETTIG_NOT_VIP, iFps.ToString());
                         }
                         else
                         {
-                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_FPS_SETTIG_VIP", iFps.ToString());
+                            DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_FPS_SETTIG_VIP, iFps.ToString());
                         }
                         Log.Info(string.Format("Device Set FPS = {0}", iFps));
                         //改变设备镜像刷新率
                         IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
-                        this.DeviceManagerAPI.MirrorQuality(sink, 3, iFps);
+                        this.DeviceManagerAPI.MirrorQuality(sink, Constants.CMD_FPS, iFps);
                     }
                     break;
 
-                case 49158:   //声音音量，VIP
+                case Constants.V_SETTING_CHANGE_SOUND_MODE:   //声音音量，VIP
                     {
                         if (null == this.SettingDisWnd)
                         {
@@ -891,11 +891,11 @@ namespace RenvoTro
                         //判断用户是否为VIP
                         if (!WebUserHandler.IsVip())
                             return;
-                        DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_SOUND_SETTIG_VIP", parm.ToString());
+                        DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_SOUND_SETTIG_VIP, parm.ToString());
                     }
                     break;
 
-                case 49168:    //加载投屏页面静音按键的设置
+                case Constants.V_SETTING_PAUSE_SOUND_FLAG:    //加载投屏页面静音按键的设置
                     {
                         if (null == this.SettingDisWnd)
                         {
@@ -912,13 +912,13 @@ namespace RenvoTro
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, SettingWindowVM.SoundRadioChecked);
                         // The sound-open flag is saved for every user, unlike the VIP-only
                         // settings.
-                        DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_SOUND_OPEN_FLAG", parm.ToString());
+                        DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, parm.ToString());
                         //保存Open状态
                         this.SettingDisWnd.DisplayScreenPageVM.SoundIsOpened = SettingWindowVM.SoundIsOpened;
                     }
                     break;
 
-                case 49160: //垂直水印开关，VIP
+                case Constants.V_SETTING_CHANGE_WATERMARK: //垂直水印开关，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -932,11 +932,11 @@ namespace RenvoTro
                         //判断用户是否为VIP
                         if (!WebUserHandler.IsVip())
                             return;
-                        ConfigSetting.SetKeyAndVal("KEY_WATER_MARK_VIP", parm.ToString());
+                        ConfigSetting.SetKeyAndVal(DeviceConfigSetting.KEY_WATER_MARK_VIP, parm.ToString());
                     }
                     break;
 
-                case 49171://水印自定义内容，VIP
+                case Constants.V_SETTING_CHANGE_WATER_MASK_FLAG://水印自定义内容，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -949,13 +949,13 @@ namespace RenvoTro
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
-                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_WATER_MASK_SHOW_TEXT_VIP", mask);
+                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_WATER_MASK_SHOW_TEXT_VIP, mask);
                             }
                         }
                     }
                     break;
 
-                case 49184://垂直水印颜色，VIP
+                case Constants.V_SETTING_CHANGE_WATER_MASK_COLOR://垂直水印颜色，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -968,7 +968,7 @@ namespace RenvoTro
                     }
                     break;
 
-                case 49172://设置的解码模式，VIP
+                case Constants.V_SETTING_CHANGE_DECODING_MODE://设置的解码模式，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -976,13 +976,13 @@ namespace RenvoTro
                             {
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
                                 UpdataMirrorPar(this.DeviceDictionry[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
-                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_DECODING_MODE", parm.ToString());
+                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_DECODING_MODE, parm.ToString());
                             }
                         }
                     }
                     break;
 
-                case 49173: //亮度改变，VIP
+                case Constants.V_SETTING_CHANGE_BRIGHTNESS: //亮度改变，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -992,13 +992,13 @@ namespace RenvoTro
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
-                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_BRIGHTNESS_VIP", parm.ToString());
+                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_BRIGHTNESS_VIP, parm.ToString());
                             }
                         }
                     }
                     break;
 
-                case 49174://饱和度，VIP
+                case Constants.V_SETTING_CHANGE_SATURATION://饱和度，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -1008,13 +1008,13 @@ namespace RenvoTro
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
-                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_SATURATION_VIP", parm.ToString());
+                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_SATURATION_VIP, parm.ToString());
                             }
                         }
                     }
                     break;
 
-                case 49175://对比度，VIP
+                case Constants.V_SETTING_CHANGE_CONTRAST://对比度，VIP
                     {
                         if (null != this.SettingDisWnd)
                         {
@@ -1024,7 +1024,7 @@ namespace RenvoTro
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
-                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, "KEY_CONTRAST_VIP", parm.ToString());
+                                DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_CONTRAST_VIP, parm.ToString());
                             }
                         }
                     }
@@ -1046,7 +1046,7 @@ namespace RenvoTro
                     }
                     break;
 
-                case 49170: //切换语言
+                case Constants.V_SETTING_CHANGE_LANG: //切换语言
                     ChangeSoftTitle();
                     break;
 
@@ -1064,7 +1064,7 @@ namespace RenvoTro
             if (Constants.INTERNATIONAL)
             {
                 //国际版改变标题
-                Title = "TC Display " + Constants.GetVersion();
+                Title = Constants.SOFT_INTERNATIONAL_NAME + " " + Constants.GetVersion();
                 MianWindowPage.ShowText.Text = LanguageUtils.GetLanguageStr("software.tip.open.app.international");
                 ConnectHelpPage.ShowText1.Text = LanguageUtils.GetLanguageStr("software.connect.help.page.wifi.tip.1.international");
                 ConnectHelpPage.ShowText2.Text = LanguageUtils.GetLanguageStr("software.connect.help.page.wifi.tip.2.international");

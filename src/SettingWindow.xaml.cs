@@ -64,7 +64,7 @@ namespace RenvoTro
             {
                 // Enters edit mode: the text box replaces the display text and gets focus with all
                 // of its text selected, so typing overwrites the current watermark.
-                case 40961:
+                case Constants.V_OPEN_EDITBOX:
                     ShowTb.Visibility = Visibility.Collapsed;
                     EditTb.Visibility = Visibility.Visible;
                     EditBtn.Visibility = Visibility.Collapsed;
@@ -72,7 +72,7 @@ namespace RenvoTro
                     EditTb.Focus();
                     EditTb.SelectAll();
                     break;
-                case 40962:
+                case Constants.V_CLOSE_EDITBOX:
                     ShowTb.Visibility = Visibility.Visible;
                     EditTb.Visibility = Visibility.Collapsed;
                     EditBtn.Visibility = Visibility.Visible;
@@ -80,10 +80,10 @@ namespace RenvoTro
                     break;
                 // Copies the edited text into the view model; the visibility swap back to display
                 // mode is handled separately by the code above.
-                case 40963:
+                case Constants.V_REFRESH_EDITBOX:
                     SettingWindowViewModel.WaterMaskEdit = EditTb.Text;
                     break;
-                case 49161:
+                case Constants.V_SETTING_CHANGE_ENABLIE:
                     // obj must be a bool here, or the cast throws.
                     bool visb = (bool)obj;
                     ScreenSetTab.Visibility = visb==true? Visibility.Visible:Visibility.Collapsed ;

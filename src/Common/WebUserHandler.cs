@@ -92,8 +92,8 @@ namespace RenvoTro.Common
             Log.Info("User status changed: " + status);
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                RaiseMessage(45063, status);
-                RaiseMessage(45062, null);
+                RaiseMessage(Constants.V_LOGINSTATE_CHANGE, status);
+                RaiseMessage(Constants.V_VIP_STATU_CHANGED, null);
             }));
         }
 
@@ -111,9 +111,9 @@ namespace RenvoTro.Common
             }.Start();
             Account = "";
             LoginStatus = Constants.LOGIN_STATUS_UNLOGIN;
-            RaiseMessage(45063, Constants.LOGIN_STATUS_UNLOGIN);
-            RaiseMessage(45062, null);
-            RaiseMessage(45072, Constants.WEB_CALL_JS_LOGOUT);
+            RaiseMessage(Constants.V_LOGINSTATE_CHANGE, Constants.LOGIN_STATUS_UNLOGIN);
+            RaiseMessage(Constants.V_VIP_STATU_CHANGED, null);
+            RaiseMessage(Constants.V_WEB_CALL_JS, Constants.WEB_CALL_JS_LOGOUT);
         }
 
         private static string SessionParams()

@@ -15,7 +15,6 @@ namespace RenvoTro.View
     /// </summary>
     public partial class DisplayWindow : WindowEx
     {
-        private const int WM_EXITSIZEMOVE = 0x0232;
         /// <summary>
         /// Height of a landscape picture and width of a portrait one when no size was saved.
         /// </summary>
@@ -192,12 +191,12 @@ namespace RenvoTro.View
         }
 
         /// <summary>
-        ///     A move or resize by the user ends with WM_EXITSIZEMOVE; sizes set from code do not
+        ///     A move or resize by the user ends with WM_SIZE_END; sizes set from code do not
         ///     send it, so only the user's choice is saved.
         /// </summary>
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (msg == WM_EXITSIZEMOVE)
+            if (msg == Constants.WM_SIZE_END)
             {
                 SaveWindowState();
             }
@@ -258,7 +257,7 @@ namespace RenvoTro.View
                 DisplayScreenPageVM.SoundIsOpened = settingWindowVM.SoundIsOpened;
             }
 
-            settingWindowVM.SendSettingWndMessage(49161, hasDeviceFile);
+            settingWindowVM.SendSettingWndMessage(Constants.V_SETTING_CHANGE_ENABLIE, hasDeviceFile);
 
             if (show)
             {

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using RenvoTro.Common;
 using RenvoTro.ViewModel;
 
 namespace RenvoTro.View
@@ -31,7 +32,7 @@ namespace RenvoTro.View
             {
                 // Enters edit mode: the edit box replaces the name and gets focus with all of its
                 // text selected, so typing overwrites the current name.
-                case 40961:
+                case Constants.V_OPEN_EDITBOX:
                     PcNameText.Visibility = Visibility.Collapsed;
                     PcNameEditBox.Visibility = Visibility.Visible;
                     EditBtn.Visibility = Visibility.Collapsed;
@@ -39,14 +40,14 @@ namespace RenvoTro.View
                     PcNameEditBox.Focus();
                     PcNameEditBox.SelectAll();
                     break;
-                case 40962:
+                case Constants.V_CLOSE_EDITBOX:
                     PcNameText.Visibility = Visibility.Visible;
                     PcNameEditBox.Visibility = Visibility.Collapsed;
                     EditBtn.Visibility = Visibility.Visible;
                     SaveBtn.Visibility = Visibility.Collapsed;
                     break;
                 // The edit box is bound one way, so the typed text reaches the view model only here.
-                case 40963:
+                case Constants.V_REFRESH_EDITBOX:
                     mainWindowPageViewModel.PcNameEdit = PcNameEditBox.Text;
                     break;
             }

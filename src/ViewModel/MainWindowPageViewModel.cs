@@ -20,42 +20,42 @@ namespace RenvoTro.ViewModel
         /// <summary>
         /// Message: start editing the PC name.
         /// </summary>
-        private const int EditBtnMessage = 40961;
+        private const int EditBtnMessage = Constants.V_OPEN_EDITBOX;
 
         /// <summary>
         /// Message: show the PC name (leave edit mode).
         /// </summary>
-        private const int ShowEditPcNameMessage = 40962;
+        private const int ShowEditPcNameMessage = Constants.V_CLOSE_EDITBOX;
 
         /// <summary>
         /// Message: the edited PC name is being saved.
         /// </summary>
-        private const int SaveEditNameMessage = 40963;
+        private const int SaveEditNameMessage = Constants.V_REFRESH_EDITBOX;
 
         /// <summary>
         /// Command: switch the action page by code.
         /// </summary>
-        private const int SwitchActionPageByCode = 53249;
+        private const int SwitchActionPageByCode = Constants.V_CHANGE_PAGE;
 
         /// <summary>
         /// Page code of the download app page.
         /// </summary>
-        private const int DownloadAppPageCode = 53251;
+        private const int DownloadAppPageCode = Constants.V_CHANGE_PAGE_DOWNLOAD;
 
         /// <summary>
         /// Page code of the connect help page.
         /// </summary>
-        private const int ConnectHelpPageCode = 53252;
+        private const int ConnectHelpPageCode = Constants.V_CHANGE_PAGE_HELP;
 
         /// <summary>
         /// Page code of the iOS mirror page.
         /// </summary>
-        private const int IosMirrorPageCode = 53255;
+        private const int IosMirrorPageCode = Constants.V_CHANGE_PAGE_IOS_MIRROR;
 
         /// <summary>
         /// System message: reconnect with new settings.
         /// </summary>
-        private const int SysSetConnect = 61441;
+        private const int SysSetConnect = Constants.V_MOBILE_CHANGE_SHOW_NAME;
 
         /// <summary>
         /// Timestamp of the last click on the name box.
@@ -254,7 +254,7 @@ namespace RenvoTro.ViewModel
                 PcNameEdit = PcName;
                 // MainWindowPageMessages and MessagesHandlerEvent are raised without a null check.
                 // A subscriber must be attached before any command or key handler runs.
-                MainWindowPageMessages(1, EditBtnMessage, null);
+                MainWindowPageMessages(Constants.VM_CHANGE_UI, EditBtnMessage, null);
             }
         }
 
@@ -269,7 +269,7 @@ namespace RenvoTro.ViewModel
             {
                 // Escape leaves edit mode without copying PcNameEdit, so the shown name stays as
                 // it was.
-                MainWindowPageMessages(1, ShowEditPcNameMessage, null);
+                MainWindowPageMessages(Constants.VM_CHANGE_UI, ShowEditPcNameMessage, null);
                 e.Handled = true;
             }
             else if (e.Key == Key.Enter)
@@ -286,7 +286,7 @@ namespace RenvoTro.ViewModel
         /// <param name="obj">Object.</param>
         public void ExEditBtnCommand(object obj)
         {
-            MainWindowPageMessages(1, EditBtnMessage, null);
+            MainWindowPageMessages(Constants.VM_CHANGE_UI, EditBtnMessage, null);
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace RenvoTro.ViewModel
         {
             // The download, help and iOS mirror commands all send the same switch command and
             // differ only in the page code passed with it.
-            MessagesHandlerEvent(1, SwitchActionPageByCode, DownloadAppPageCode);
+            MessagesHandlerEvent(Constants.VM_CHANGE_UI, SwitchActionPageByCode, DownloadAppPageCode);
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace RenvoTro.ViewModel
         /// <param name="param">Parameter.</param>
         public void ExConnectHelpCommand(object param)
         {
-            MessagesHandlerEvent(1, SwitchActionPageByCode, ConnectHelpPageCode);
+            MessagesHandlerEvent(Constants.VM_CHANGE_UI, SwitchActionPageByCode, ConnectHelpPageCode);
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace RenvoTro.ViewModel
         /// <param name="param">Parameter.</param>
         public void ExSwitchToIosMirrorCommand(object param)
         {
-            MessagesHandlerEvent(1, SwitchActionPageByCode, IosMirrorPageCode);
+            MessagesHandlerEvent(Constants.VM_CHANGE_UI, SwitchActionPageByCode, IosMirrorPageCode);
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace RenvoTro.ViewModel
             // The order matters. The save message goes out before the name changes, the name is
             // committed, edit mode is left, the QR code is rebuilt with the new name, the name is
             // stored, and only then is a reconnect requested.
-            MainWindowPageMessages(1, SaveEditNameMessage, null);
+            MainWindowPageMessages(Constants.VM_CHANGE_UI, SaveEditNameMessage, null);
             // An empty edit keeps the current name, so PcName never becomes empty through saving.
             // A name of only spaces still gets through.
             if (String.IsNullOrEmpty(PcNameEdit))
@@ -370,11 +370,11 @@ namespace RenvoTro.ViewModel
                 PcNameEdit = PcName;
             }
             PcName = PcNameEdit;
-            MainWindowPageMessages(1, ShowEditPcNameMessage, null);
+            MainWindowPageMessages(Constants.VM_CHANGE_UI, ShowEditPcNameMessage, null);
             ReFreshQrCode();
             ConfigSetting.SetComputerName(PcName);
             //PC名称进行了修改，需要重新连接
-            MessagesHandlerEvent(3, SysSetConnect, PcName);
+            MessagesHandlerEvent(Constants.VM_CHANGE_MOBILE, SysSetConnect, PcName);
         }
 
         /// <summary>

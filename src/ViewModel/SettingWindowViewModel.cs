@@ -14,9 +14,9 @@ namespace RenvoTro.ViewModel
     /// </summary>
     public class SettingWindowViewModel : ViewModelBase
     {
-        private const int EditWaterMaskMessage = 40961;
-        private const int ShowWaterMaskMessage = 40962;
-        private const int SaveWaterMaskMessage = 40963;
+        private const int EditWaterMaskMessage = Constants.V_OPEN_EDITBOX;
+        private const int ShowWaterMaskMessage = Constants.V_CLOSE_EDITBOX;
+        private const int SaveWaterMaskMessage = Constants.V_REFRESH_EDITBOX;
 
         private int _resolutionRadioChecked = Constants.DEFUALT_RESOLUTION_VAL;
         private int _qualityRadioChecked = Constants.DEFUALT_QUALITY_VAL;
@@ -46,16 +46,16 @@ namespace RenvoTro.ViewModel
             UpdateCommand = new RelayCommand(ExUpdateCommand);
         }
 
-        public int ResolutionRadioChecked { get { return _resolutionRadioChecked; } set { SetSetting(ref _resolutionRadioChecked, value, 49156); } }
-        public int QualityRadioChecked { get { return _qualityRadioChecked; } set { SetSetting(ref _qualityRadioChecked, value, 49157); } }
-        public int Fps { get { return _fps; } set { SetSetting(ref _fps, value, 49185); } }
-        public int SoundRadioChecked { get { return _soundRadioChecked; } set { SetSetting(ref _soundRadioChecked, value, 49158); } }
-        public bool SoundIsOpened { get { return _soundIsOpened; } set { SetSetting(ref _soundIsOpened, value, 49168); } }
-        public bool IsShowWatermark { get { return _isShowWatermark; } set { SetSetting(ref _isShowWatermark, value, 49160); } }
-        public int DecodingModeRadioChecked { get { return _decodingModeRadioChecked; } set { SetSetting(ref _decodingModeRadioChecked, value, 49172); } }
-        public int Brightness { get { return _brightness; } set { SetSetting(ref _brightness, value, 49173); } }
-        public int Saturation { get { return _saturation; } set { SetSetting(ref _saturation, value, 49174); } }
-        public int Contrast { get { return _contrast; } set { SetSetting(ref _contrast, value, 49175); } }
+        public int ResolutionRadioChecked { get { return _resolutionRadioChecked; } set { SetSetting(ref _resolutionRadioChecked, value, Constants.V_SETTING_CHANGE_RESOLUTION); } }
+        public int QualityRadioChecked { get { return _qualityRadioChecked; } set { SetSetting(ref _qualityRadioChecked, value, Constants.V_SETTING_CHANGE_QUALITY); } }
+        public int Fps { get { return _fps; } set { SetSetting(ref _fps, value, Constants.V_SETTING_CHANGE_FPS); } }
+        public int SoundRadioChecked { get { return _soundRadioChecked; } set { SetSetting(ref _soundRadioChecked, value, Constants.V_SETTING_CHANGE_SOUND_MODE); } }
+        public bool SoundIsOpened { get { return _soundIsOpened; } set { SetSetting(ref _soundIsOpened, value, Constants.V_SETTING_PAUSE_SOUND_FLAG); } }
+        public bool IsShowWatermark { get { return _isShowWatermark; } set { SetSetting(ref _isShowWatermark, value, Constants.V_SETTING_CHANGE_WATERMARK); } }
+        public int DecodingModeRadioChecked { get { return _decodingModeRadioChecked; } set { SetSetting(ref _decodingModeRadioChecked, value, Constants.V_SETTING_CHANGE_DECODING_MODE); } }
+        public int Brightness { get { return _brightness; } set { SetSetting(ref _brightness, value, Constants.V_SETTING_CHANGE_BRIGHTNESS); } }
+        public int Saturation { get { return _saturation; } set { SetSetting(ref _saturation, value, Constants.V_SETTING_CHANGE_SATURATION); } }
+        public int Contrast { get { return _contrast; } set { SetSetting(ref _contrast, value, Constants.V_SETTING_CHANGE_CONTRAST); } }
 
         public string[] Languages { get; } = { LanguageUtils.LANGUAGE_ZH_CN, LanguageUtils.LANGUAGE_EN_US };
 
@@ -70,7 +70,7 @@ namespace RenvoTro.ViewModel
                 if (value == null || value.Equals(LanguageUtils.GetCurrentLanguage())) return;
                 LanguageUtils.SwitchLanguage(value);
                 OnPropertyChanged();
-                MainWndHandlerEvent?.Invoke((int)SignalID.ChangeSettings, 49170, value);
+                MainWndHandlerEvent?.Invoke((int)SignalID.ChangeSettings, Constants.V_SETTING_CHANGE_LANG, value);
             }
         }
 
@@ -139,7 +139,7 @@ namespace RenvoTro.ViewModel
 
         public void ChangeWaterMaskColor()
         {
-            MainWndHandlerEvent?.Invoke((int)SignalID.ChangeSettings, 49184, null);
+            MainWndHandlerEvent?.Invoke((int)SignalID.ChangeSettings, Constants.V_SETTING_CHANGE_WATER_MASK_COLOR, null);
         }
 
         public void ExEditWaterMaskCommand(object parm)
@@ -162,11 +162,11 @@ namespace RenvoTro.ViewModel
             }
             WaterMask = WaterMaskEdit;
             SendSettingWndMessage(ShowWaterMaskMessage, null);
-            MainWndHandlerEvent((int)SignalID.ChangeSettings, 49171, WaterMask);
+            MainWndHandlerEvent((int)SignalID.ChangeSettings, Constants.V_SETTING_CHANGE_WATER_MASK_FLAG, WaterMask);
         }
 
         /// <summary>
-        /// Sends a message to the settings window, such as 49161 with whether the device tabs show.
+        /// Sends a message to the settings window, such as V_SETTING_CHANGE_ENABLIE with whether the device tabs show.
         /// </summary>
         public void SendSettingWndMessage(int code, object obj)
         {

@@ -26,7 +26,7 @@ namespace RenvoTro.ViewModel
         /// </summary>
         public void OnPageLoaded()
         {
-            MessagesHandlerEvent((int)SignalID.ChangePage, 45063, WebUserHandler.LoginStatus);
+            MessagesHandlerEvent((int)SignalID.ChangePage, Constants.V_LOGINSTATE_CHANGE, WebUserHandler.LoginStatus);
         }
     }
 }

@@ -110,7 +110,7 @@ namespace RenvoTro.ViewModel.Check
                         string appName = LanguageUtils.GetLanguageStr("software.name");
                         if (Constants.INTERNATIONAL)
                         {
-                            appName = "TC Display";
+                            appName = Constants.SOFT_INTERNATIONAL_NAME;
                         }
                         // MessageBox.Show blocks this thread until dismissed, so VersionState is
                         // set only after the user closes the box.
