@@ -29,8 +29,8 @@ namespace RenvoTro
         public SettingWindow SettingWindow { get; set; }
         public SettingWindowViewModel SettingWindowVM { get; set; }
         public WindowFunctionBarViewModel WindowFunctionBarVM { get; set; }
-        public MianWindowPage MianWindowPage { get; set; }
-        public MainWindowPageViewModel MianWindowPageVM { get; set; }
+        public MainWindowPage MainWindowPage { get; set; }
+        public MainWindowPageViewModel MainWindowPageVM { get; set; }
         public DownloadAppPage DownloadAppPage { get; set; }
         public DownloadAppPageViewModel DownloadAppPageVM { get; set; }
         public WebBrowserPage WebBrowserPage { get; set; }
@@ -71,7 +71,7 @@ namespace RenvoTro
         {
             //初始化消息处理
             new MessageWindowManager(this);
-            WebUserHandler.HandelMainWindowMessage += new WebUserHandler.MessagesHandler(MianWindowMessageHandle);
+            WebUserHandler.HandelMainWindowMessage += new WebUserHandler.MessagesHandler(MainWindowMessageHandle);
             Log.Info("Message handle initialized");
 
             //初始化环境参数
@@ -148,7 +148,7 @@ namespace RenvoTro
         /// <summary>
         ///     任务栏图标数据配置
         /// </summary>
-        private void InitNotifyIcon() { this.DisplayNotifyIcon.DataContext = this.NotifyIconVM; NotifyIconVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle); }
+        private void InitNotifyIcon() { this.DisplayNotifyIcon.DataContext = this.NotifyIconVM; NotifyIconVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle); }
 
         /// <summary>
         ///     初始化FunctionBar
@@ -157,7 +157,7 @@ namespace RenvoTro
         {
             FunctionBar = new WindowFunctionBarView();
             WindowFunctionBarVM = FunctionBar.DataContext as WindowFunctionBarViewModel;
-            WindowFunctionBarVM.WindowMessages += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle);
+            WindowFunctionBarVM.WindowMessages += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle);
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace RenvoTro
         {
             SettingWindow = new SettingWindow(this);
             SettingWindowVM = this.SettingWindow.DataContext as SettingWindowViewModel;
-            SettingWindowVM.MainWndHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle);
+            SettingWindowVM.MainWndHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle);
         }
 
         /// <summary>
@@ -176,39 +176,39 @@ namespace RenvoTro
         private void InitPage()
         {
             //pages初始化
-            MianWindowPage = new MianWindowPage();
+            MainWindowPage = new MainWindowPage();
             DownloadAppPage = new DownloadAppPage();
             WebBrowserPage = new WebBrowserPage();
             ConnectHelpPage = new ConnectHelpPage();
 
             //pagesVM初始化
-            MianWindowPageVM = this.MianWindowPage.DataContext as MainWindowPageViewModel;
-            if (MianWindowPageVM != null)
+            MainWindowPageVM = this.MainWindowPage.DataContext as MainWindowPageViewModel;
+            if (MainWindowPageVM != null)
             {
-                MianWindowPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle);
+                MainWindowPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle);
             }
 
             DownloadAppPageVM = DownloadAppPage.DataContext as DownloadAppPageViewModel;
             if (DownloadAppPageVM != null)
             {
-                DownloadAppPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle);
+                DownloadAppPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle);
             }
 
             WebBrowserPageVM = WebBrowserPage.DataContext as WebBrowserPageViewModel;
             if (WebBrowserPageVM != null)
             {
-                WebBrowserPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle);
+                WebBrowserPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle);
             }
 
             ConnectHelpPageVM = ConnectHelpPage.DataContext as ConnectHelpPageViewModel;
             if (ConnectHelpPageVM != null)
             {
-                ConnectHelpPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MianWindowMessageHandle);
+                ConnectHelpPageVM.MessagesHandlerEvent += new ViewModel.ViewModelBase.MessagesHandler(this.MainWindowMessageHandle);
             }
-            //主Frame的默认页面设置为MianWindowPage
-            Content = MianWindowPage;
+            //主Frame的默认页面设置为MainWindowPage
+            Content = MainWindowPage;
             //webFrame的页面设置为webBrowserPage
-            MianWindowPage.WebFrame.Content = WebBrowserPage;
+            MainWindowPage.WebFrame.Content = WebBrowserPage;
             //加载登录页面
             WebBrowserPage.LoadURL(Constants.GetBuyURLWithParams(Constants.BuyVipUrl));
         }
@@ -223,7 +223,7 @@ namespace RenvoTro
             this.DeviceManagerAPI.SetDisplayLog(Constants.LOG_PATH);
             // The PC name comes from the main page view model, so InitPage has to run before
             // InitDevice.
-            this.DeviceManagerAPI.Init(this.MianWindowPageVM.PcName, ScreenMessage);
+            this.DeviceManagerAPI.Init(this.MainWindowPageVM.PcName, ScreenMessage);
         }
 
         /// <summary>
@@ -496,7 +496,7 @@ namespace RenvoTro
         /// <param name="sender">1-切换页面; 2-显示设置面板; 3-接收web调用; 4-设置参数</param>
         /// <param name="model">消息类型</param>
         /// <param name="obj">消息参数</param>
-        public void MianWindowMessageHandle(object sender, object model, object obj)
+        public void MainWindowMessageHandle(object sender, object model, object obj)
         {
             switch ((int)sender)
             {
@@ -698,7 +698,7 @@ namespace RenvoTro
             switch ((int)parm)
             {
                 case (int)SignalID.GoMain: //主界面
-                    Content = MianWindowPage;
+                    Content = MainWindowPage;
                     SetMainWndDefState();
                     OnWebPage = false;
                     break;
@@ -1065,7 +1065,7 @@ namespace RenvoTro
             {
                 //国际版改变标题
                 Title = Constants.SOFT_INTERNATIONAL_NAME + " " + Constants.GetVersion();
-                MianWindowPage.ShowText.Text = LanguageUtils.GetLanguageStr("software.tip.open.app.international");
+                MainWindowPage.ShowText.Text = LanguageUtils.GetLanguageStr("software.tip.open.app.international");
                 ConnectHelpPage.ShowText1.Text = LanguageUtils.GetLanguageStr("software.connect.help.page.wifi.tip.1.international");
                 ConnectHelpPage.ShowText2.Text = LanguageUtils.GetLanguageStr("software.connect.help.page.wifi.tip.2.international");
             }
@@ -1073,7 +1073,7 @@ namespace RenvoTro
             {
                 //中文版改变标题
                 Title = LanguageUtils.GetLanguageStr("software.name") + " " + Constants.GetVersion();
-                MianWindowPage.ShowText.Text = LanguageUtils.GetLanguageStr("software.tip.open.app");
+                MainWindowPage.ShowText.Text = LanguageUtils.GetLanguageStr("software.tip.open.app");
                 ConnectHelpPage.ShowText1.Text = LanguageUtils.GetLanguageStr("software.connect.help.page.wifi.tip.1");
                 ConnectHelpPage.ShowText2.Text = LanguageUtils.GetLanguageStr("software.connect.help.page.wifi.tip.2");
             }

@@ -1,7 +1,7 @@
 namespace RenvoTro.Common
 {
     /// <summary>
-    /// The kinds of message the main window handles (the sender of MianWindowMessageHandle), and the
+    /// The kinds of message the main window handles (the sender of MainWindowMessageHandle), and the
     /// page codes sent with Constants.V_CHANGE_PAGE.
     /// </summary>
     public enum SignalID

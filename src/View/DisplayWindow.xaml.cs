@@ -71,7 +71,7 @@ namespace RenvoTro.View
         {
             FunctionBar = new WindowFunctionBarView();
             WindowFunctionBarVM = FunctionBar.DataContext as WindowFunctionBarViewModel;
-            WindowFunctionBarVM.WindowMessages += new ViewModelBase.MessagesHandler(mainWindow.MianWindowMessageHandle);
+            WindowFunctionBarVM.WindowMessages += new ViewModelBase.MessagesHandler(mainWindow.MainWindowMessageHandle);
             if (mainWindow.WindowFunctionBarVM != null)
             {
                 WindowFunctionBarVM.LoginStateImage = mainWindow.WindowFunctionBarVM.LoginStateImage;
@@ -261,7 +261,7 @@ namespace RenvoTro.View
 
             if (show)
             {
-                mainWindow.MianWindowMessageHandle((int)SignalID.ShowSettingWnd, 0, null);
+                mainWindow.MainWindowMessageHandle((int)SignalID.ShowSettingWnd, 0, null);
             }
         }
 
@@ -292,7 +292,7 @@ namespace RenvoTro.View
         private void DisplayWindow_Closed(object sender, EventArgs e)
         {
             mainWindow.SettingDisWnd = this;
-            mainWindow.MianWindowMessageHandle((int)SignalID.ChangeSettings, 49176, null);
+            mainWindow.MainWindowMessageHandle((int)SignalID.ChangeSettings, 49176, null);
         }
     }
 }

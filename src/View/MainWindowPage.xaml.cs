@@ -8,11 +8,11 @@ namespace RenvoTro.View
     /// <summary>
     /// The main page: the PC name, the QR code the phone scans and the links to the other pages.
     /// </summary>
-    public partial class MianWindowPage : Page
+    public partial class MainWindowPage : Page
     {
         private readonly MainWindowPageViewModel mainWindowPageViewModel = new MainWindowPageViewModel();
 
-        public MianWindowPage()
+        public MainWindowPage()
         {
             InitializeComponent();
             DataContext = mainWindowPageViewModel;
