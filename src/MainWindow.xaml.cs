@@ -40,7 +40,7 @@ namespace RenvoTro
         public DeviceManagerAPI DeviceManagerAPI { get; set; }
         public DeviceManagerAPI.ScreenCallback ScreenMessage { get; set; }
         public NotifyIconViewModel NotifyIconVM { get; set; } = new NotifyIconViewModel();
-        public Dictionary<DisplayWindow, IntPtr> DeviceDictionry { get; set; } = new Dictionary<DisplayWindow, IntPtr>();
+        public Dictionary<DisplayWindow, IntPtr> DeviceDictionary { get; set; } = new Dictionary<DisplayWindow, IntPtr>();
         public bool OnWebPage { get; set; }
         public double WebWndLastWidth { get; set; } = Constants.MAIN_WND_WEB_W;
         public double WebWndLastHeight { get; set; } = Constants.MAIN_WND_WEB_H;
@@ -49,8 +49,8 @@ namespace RenvoTro
         public WindowEx ShowMsgWnd { get; set; } = null;
         public MobileLockAppTip MobileLockAppTip { get; set; } = null;
 
-        private BackgroundTCPListener backgroundTCPListiener; //后台TCP侦听窗口
-        private Thread threadBackgroundTCPListiener;//后台TCP侦听线程
+        private BackgroundTCPListener backgroundTCPListener; //后台TCP侦听窗口
+        private Thread threadBackgroundTCPListener;//后台TCP侦听线程
         public MainWindow()
         {
             InitializeComponent();
@@ -111,8 +111,8 @@ namespace RenvoTro
             Log.Info("Notify Icon initialized");
 
             //开启线程后台监听设备TCP连接
-            RunThreadOfBackgroundTCPListiener();
-            Log.Info("RunThreadOfBackgroundTCPListiener initialized");
+            RunThreadOfBackgroundTCPListener();
+            Log.Info("RunThreadOfBackgroundTCPListener initialized");
 
             //定时获取是否注册成功
             WebUserHandler.InitClientTimer();
@@ -131,18 +131,18 @@ namespace RenvoTro
         /// <summary>
         ///     开启线程后台监听设备TCP连接
         /// </summary>
-        private void RunThreadOfBackgroundTCPListiener()
+        private void RunThreadOfBackgroundTCPListener()
         {
             // The TCP listener is created and started on its own background thread, so a blocking
             // Start does not hold up window startup.
-            threadBackgroundTCPListiener = new Thread(new ThreadStart(() =>
+            threadBackgroundTCPListener = new Thread(new ThreadStart(() =>
             {
-                backgroundTCPListiener = new BackgroundTCPListener();
-                backgroundTCPListiener.Start();
+                backgroundTCPListener = new BackgroundTCPListener();
+                backgroundTCPListener.Start();
             }));
-            threadBackgroundTCPListiener.Name = "Backgroud_TCP_Listerer";
-            threadBackgroundTCPListiener.IsBackground = true;
-            threadBackgroundTCPListiener.Start();
+            threadBackgroundTCPListener.Name = "Backgroud_TCP_Listerer";
+            threadBackgroundTCPListener.IsBackground = true;
+            threadBackgroundTCPListener.Start();
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace RenvoTro
             switch (message)
             {
                 case Constants.MW_SINK_ON_LINE: //设备连接
-                    if (this.DeviceDictionry == null)
+                    if (this.DeviceDictionary == null)
                     {
                         break;
                     }
@@ -254,14 +254,14 @@ namespace RenvoTro
                             // VIP users get at most four mirror windows and everyone else gets
                             // one. A connect event past the limit is dropped without opening a
                             // window or starting a mirror.
-                            if (this.DeviceDictionry != null && this.DeviceDictionry.Count == 4)
+                            if (this.DeviceDictionary != null && this.DeviceDictionary.Count == 4)
                             {
                                 return;
                             }
                         }
                         else
                         {
-                            if (this.DeviceDictionry != null && this.DeviceDictionry.Count > 0)
+                            if (this.DeviceDictionary != null && this.DeviceDictionary.Count > 0)
                             {
                                 return;
                             }
@@ -269,7 +269,7 @@ namespace RenvoTro
 
                         // A connect event for a sink that is already mirrored opens no second
                         // window.
-                        if (this.DeviceDictionry.ContainsValue(sink))
+                        if (this.DeviceDictionary.ContainsValue(sink))
                         {
                             return;
                         }
@@ -277,7 +277,7 @@ namespace RenvoTro
                         //创建新窗口
                         DisplayWindow displayWindow = new DisplayWindow(this);
                         //添加字典
-                        this.DeviceDictionry.Add(displayWindow, sink);
+                        this.DeviceDictionary.Add(displayWindow, sink);
                         //更新当前获取的phone大小
                         displayWindow.MobileWidth = wparam;
                         displayWindow.MobileHeight = (int)lparam;
@@ -330,7 +330,7 @@ namespace RenvoTro
                     break;
 
                 case Constants.MW_SINK_OFF_LINE: //设备断开
-                    if (this.DeviceDictionry == null || this.DeviceDictionry.Count <= 0)
+                    if (this.DeviceDictionary == null || this.DeviceDictionary.Count <= 0)
                     {
                         break;
                     }
@@ -344,9 +344,9 @@ namespace RenvoTro
                 case Constants.MW_VIDEO_DEVICE_ID: //设备认证信息更新
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        if (this.DeviceDictionry.ContainsValue(sink))
+                        if (this.DeviceDictionary.ContainsValue(sink))
                         {
-                            var displayWindow = this.DeviceDictionry.Where(q => q.Value == sink).FirstOrDefault().Key;
+                            var displayWindow = this.DeviceDictionary.Where(q => q.Value == sink).FirstOrDefault().Key;
                             if (displayWindow != null)
                             {
                                 unsafe
@@ -379,15 +379,15 @@ namespace RenvoTro
                     break;
 
                 case Constants.MW_VIDEO_SIZE_CHANGE: //设备画面大小改变
-                    if (this.DeviceDictionry == null)
+                    if (this.DeviceDictionary == null)
                     {
                         break;
                     }
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        if (this.DeviceDictionry.ContainsValue(sink))
+                        if (this.DeviceDictionary.ContainsValue(sink))
                         {
-                            var displayWindow = this.DeviceDictionry.Where(q => q.Value == sink).FirstOrDefault().Key;
+                            var displayWindow = this.DeviceDictionary.Where(q => q.Value == sink).FirstOrDefault().Key;
                             if ((displayWindow.MobileWidth == 0 && displayWindow.MobileHeight == 0)  //初始化
                                 || displayWindow.MobileWidth != wparam && displayWindow.MobileHeight != (int)lparam) //横竖屏
                             {
@@ -454,17 +454,17 @@ namespace RenvoTro
         public void DisplayWindowOffline(IntPtr sink)
         {
             //查找出设备
-            if (this.DeviceDictionry.ContainsValue(sink))
+            if (this.DeviceDictionary.ContainsValue(sink))
             {
                 // The dictionary is keyed by window and searched by value, so each lookup is a
                 // linear scan. Since ContainsValue has just matched, FirstOrDefault here returns a
                 // real entry.
-                var displayWindow = this.DeviceDictionry.Where(q => q.Value == sink).FirstOrDefault().Key;
+                var displayWindow = this.DeviceDictionary.Where(q => q.Value == sink).FirstOrDefault().Key;
                 displayWindow.DisplayScreenPageVM.CloseRecord();
                 // Recording is closed before the window, and the entry is removed only after Close
                 // returns.
                 displayWindow.Close();
-                this.DeviceDictionry.Remove(displayWindow);
+                this.DeviceDictionary.Remove(displayWindow);
             }
 
             // The setting window and the lock tip belong to a mirror window, so they are hidden
@@ -635,9 +635,9 @@ namespace RenvoTro
             switch (model)
             {
                 case Constants.V_VIP_STATU_CHANGED:  //刷新账户后更新界面参数设置
-                    if (null != DeviceDictionry && DeviceDictionry.Count > 0)
+                    if (null != DeviceDictionary && DeviceDictionary.Count > 0)
                     {
-                        foreach (var displayWindow in DeviceDictionry.Keys)
+                        foreach (var displayWindow in DeviceDictionary.Keys)
                         {
                             displayWindow.RefreshSettingsDataAndUI(false);
                         }
@@ -764,12 +764,12 @@ namespace RenvoTro
                             break;
                         }
                         int iResolution = int.Parse(parm.ToString());
-                        if (!this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                        if (!this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                         {
                             break;
                         }
                         //改变设备镜像分辨率
-                        IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
+                        IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         // The second argument to MirrorQuality selects what is changed: 2 for
                         // resolution, 1 for quality and 3 for frame rate.
                         this.DeviceManagerAPI.MirrorQuality(sink, Constants.CMD_RESOLUTION, iResolution);
@@ -813,12 +813,12 @@ namespace RenvoTro
                             break;
                         }
                         int iQuality = int.Parse(parm.ToString());
-                        if (!this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                        if (!this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                         {
                             break;
                         }
                         //改变设备镜像画质
-                        IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
+                        IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.MirrorQuality(sink, Constants.CMD_QUALITY, iQuality);
                         //存储配置
                         if (WebUserHandler.IsVip())
@@ -839,7 +839,7 @@ namespace RenvoTro
                             break;
                         }
 
-                        if (!this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                        if (!this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                         {
                             break;
                         }
@@ -868,7 +868,7 @@ namespace RenvoTro
                         }
                         Log.Info(string.Format("Device Set FPS = {0}", iFps));
                         //改变设备镜像刷新率
-                        IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
+                        IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.MirrorQuality(sink, Constants.CMD_FPS, iFps);
                     }
                     break;
@@ -880,13 +880,13 @@ namespace RenvoTro
                             break;
                         }
                         int iVolume = int.Parse(parm.ToString());
-                        if (!this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                        if (!this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                         {
                             break;
                         }
                         int iPause = (SettingWindowVM.getPauseSoundStatus());//判断当前声音是否为静音
                         //改变设备声音
-                        IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
+                        IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, iVolume);
                         //判断用户是否为VIP
                         if (!WebUserHandler.IsVip())
@@ -902,13 +902,13 @@ namespace RenvoTro
                             break;
                         }
 
-                        if (!this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                        if (!this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                         {
                             break;
                         }
                         int iPause = (SettingWindowVM.getPauseSoundStatus());//判断当前声音是否为静音
                         //改变设备声音
-                        IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
+                        IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, SettingWindowVM.SoundRadioChecked);
                         // The sound-open flag is saved for every user, unlike the VIP-only
                         // settings.
@@ -923,10 +923,10 @@ namespace RenvoTro
                         if (null != this.SettingDisWnd)
                         {
                             bool IsChecked = bool.Parse(parm.ToString());
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 int IfShow = IsChecked ? 1 : 0;
-                                UpdataMirrorPar(this.DeviceDictionry[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
                             }
                         }
                         //判断用户是否为VIP
@@ -940,12 +940,12 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 String mask = parm.ToString();
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
                                 //水印参数(自定义文字，颜色自定义)
-                                UpdataMirrorPar(this.DeviceDictionry[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, mask);
+                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, mask);
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
@@ -959,10 +959,10 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
-                                UpdataMirrorPar(this.DeviceDictionry[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
                             }
                         }
                     }
@@ -972,10 +972,10 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
-                                UpdataMirrorPar(this.DeviceDictionry[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
                                 DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_DECODING_MODE, parm.ToString());
                             }
                         }
@@ -986,9 +986,9 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
-                                this.DeviceManagerAPI.EffectMirror(this.DeviceDictionry[this.SettingDisWnd], true, SettingWindowVM.Brightness, SettingWindowVM.Contrast, SettingWindowVM.Saturation);
+                                this.DeviceManagerAPI.EffectMirror(this.DeviceDictionary[this.SettingDisWnd], true, SettingWindowVM.Brightness, SettingWindowVM.Contrast, SettingWindowVM.Saturation);
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
@@ -1002,9 +1002,9 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
-                                this.DeviceManagerAPI.EffectMirror(this.DeviceDictionry[this.SettingDisWnd], true, SettingWindowVM.Brightness, SettingWindowVM.Contrast, SettingWindowVM.Saturation);
+                                this.DeviceManagerAPI.EffectMirror(this.DeviceDictionary[this.SettingDisWnd], true, SettingWindowVM.Brightness, SettingWindowVM.Contrast, SettingWindowVM.Saturation);
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
@@ -1018,9 +1018,9 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            if (this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                            if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
-                                this.DeviceManagerAPI.EffectMirror(this.DeviceDictionry[this.SettingDisWnd], true, SettingWindowVM.Brightness, SettingWindowVM.Contrast, SettingWindowVM.Saturation);
+                                this.DeviceManagerAPI.EffectMirror(this.DeviceDictionary[this.SettingDisWnd], true, SettingWindowVM.Brightness, SettingWindowVM.Contrast, SettingWindowVM.Saturation);
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
@@ -1036,12 +1036,12 @@ namespace RenvoTro
                         {
                             break;
                         }
-                        if (!this.DeviceDictionry.ContainsKey(this.SettingDisWnd))
+                        if (!this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                         {
                             break;
                         }
                         //调用异步停止设备镜像
-                        IntPtr sink = this.DeviceDictionry[this.SettingDisWnd];
+                        IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.StopMirror(sink);
                     }
                     break;
@@ -1105,9 +1105,9 @@ namespace RenvoTro
             if (this.WindowFunctionBarVM != null)
             {
                 this.WindowFunctionBarVM.LoginStateImage = image;
-                if (null != DeviceDictionry && DeviceDictionry.Count > 0)
+                if (null != DeviceDictionary && DeviceDictionary.Count > 0)
                 {
-                    foreach (DisplayWindow disWnd in DeviceDictionry.Keys)
+                    foreach (DisplayWindow disWnd in DeviceDictionary.Keys)
                     {
                         disWnd.WindowFunctionBarVM.LoginStateImage = image;
                     }
@@ -1140,21 +1140,21 @@ namespace RenvoTro
         {
             try
             {
-                if (threadBackgroundTCPListiener != null && threadBackgroundTCPListiener.IsAlive)
+                if (threadBackgroundTCPListener != null && threadBackgroundTCPListener.IsAlive)
                 {
-                    backgroundTCPListiener.Stop();
+                    backgroundTCPListener.Stop();
                     // The listener is asked to stop, and the thread is given up to 500 ms to
                     // finish. It is a background thread, so it cannot keep the process alive.
-                    threadBackgroundTCPListiener.Join(500);
+                    threadBackgroundTCPListener.Join(500);
                 }
             }
             catch (Exception ex)
             {
-                Log.Error("Stop threadBackgroundTCPListiener: " + ex.ToString());
+                Log.Error("Stop threadBackgroundTCPListener: " + ex.ToString());
             }
             finally
             {
-                threadBackgroundTCPListiener = null;
+                threadBackgroundTCPListener = null;
             }
 
             Log.Info("Close the system message window.");

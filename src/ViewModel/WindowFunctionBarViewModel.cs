@@ -124,17 +124,17 @@ namespace RenvoTro.ViewModel
         /// Setting Islogined raises no change notification for itself; only the two button
         /// visibilities it updates notify their bindings.
         /// </summary>
-        private bool isLogied;
+        private bool isLogined;
         public bool Islogined
         {
             get
             {
-                return isLogied;
+                return isLogined;
             }
 
             set
             {
-                this.isLogied = value;
+                this.isLogined = value;
                 this.IsOrNotLoginBtnShow(value);
             }
         }
