@@ -71,7 +71,7 @@ namespace RenvoTro
         {
             //初始化消息处理
             new MessageWindowManager(this);
-            WebUserHandler.HandelMainWindowMessage += new WebUserHandler.MessagesHandler(MainWindowMessageHandle);
+            WebUserHandler.HandleMainWindowMessage += new WebUserHandler.MessagesHandler(MainWindowMessageHandle);
             Log.Info("Message handle initialized");
 
             //初始化环境参数
@@ -394,7 +394,7 @@ namespace RenvoTro
                                 // The orientation is captured before the size update, so
                                 // ChangeOrientation runs only when landscape and portrait actually
                                 // swap.
-                                ScreenConfigure lastSreen = displayWindow.ScreenConfigure;
+                                ScreenConfigure lastScreen = displayWindow.ScreenConfigure;
 
                                 //获取phone宽高并处理显示
                                 displayWindow.MobileWidth = wparam;
@@ -407,7 +407,7 @@ namespace RenvoTro
                                 Log.Info("Device size change: [" + displayWindow.MobileWidth.ToString() + "-" + displayWindow.MobileHeight.ToString() + "]");
 
                                 ScreenConfigure currScreen = displayWindow.ScreenConfigure;
-                                if (lastSreen != currScreen)
+                                if (lastScreen != currScreen)
                                 {
                                     displayWindow.ChangeOrientation();
                                 }
@@ -634,7 +634,7 @@ namespace RenvoTro
         {
             switch (model)
             {
-                case Constants.V_VIP_STATU_CHANGED:  //刷新账户后更新界面参数设置
+                case Constants.V_VIP_STATUS_CHANGED:  //刷新账户后更新界面参数设置
                     if (null != DeviceDictionary && DeviceDictionary.Count > 0)
                     {
                         foreach (var displayWindow in DeviceDictionary.Keys)
@@ -845,20 +845,20 @@ namespace RenvoTro
                         }
                         int iFps = int.Parse(parm.ToString());
                         //判断刷新率大小
-                        if (iFps < Constants.DEFUALT_FPS_MIN_VAL)
+                        if (iFps < Constants.DEFAULT_FPS_MIN_VAL)
                         {
-                            iFps = Constants.DEFUALT_FPS_MIN_VAL;
+                            iFps = Constants.DEFAULT_FPS_MIN_VAL;
                         }
-                        else if (iFps > Constants.DEFUALT_FPS_MAX_VAL)
+                        else if (iFps > Constants.DEFAULT_FPS_MAX_VAL)
                         {
-                            iFps = Constants.DEFUALT_FPS_MAX_VAL;
+                            iFps = Constants.DEFAULT_FPS_MAX_VAL;
                         }
                         //非VIP刷新率只能20
                         if (!WebUserHandler.IsVip())
                         {
-                            if (iFps > Constants.DEFUALT_FPS_VAL)
+                            if (iFps > Constants.DEFAULT_FPS_VAL)
                             {
-                                iFps = Constants.DEFUALT_FPS_VAL;
+                                iFps = Constants.DEFAULT_FPS_VAL;
                             }
                             DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_FPS_SETTIG_NOT_VIP, iFps.ToString());
                         }
@@ -926,7 +926,7 @@ namespace RenvoTro
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 int IfShow = IsChecked ? 1 : 0;
-                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
                             }
                         }
                         //判断用户是否为VIP
@@ -945,7 +945,7 @@ namespace RenvoTro
                                 String mask = parm.ToString();
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
                                 //水印参数(自定义文字，颜色自定义)
-                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, mask);
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, mask);
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
@@ -962,7 +962,7 @@ namespace RenvoTro
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
-                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
                             }
                         }
                     }
@@ -975,7 +975,7 @@ namespace RenvoTro
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
-                                UpdataMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
                                 DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_DECODING_MODE, parm.ToString());
                             }
                         }
@@ -1079,7 +1079,7 @@ namespace RenvoTro
             }
             // These properties are cleared after a language change, presumably so their getters
             // reload text in the new language.
-            DownloadAppPageVM.OfficalUrl = null;
+            DownloadAppPageVM.OfficialUrl = null;
             ConnectHelpPageVM.SupportTitle = null;
             ConnectHelpPageVM.SupportText = null;
         }
@@ -1088,7 +1088,7 @@ namespace RenvoTro
         /// 更新水印
         /// </summary>
         /// <param name="sink"></param>
-        private void UpdataMirrorPar(IntPtr sink, int decodingMode, int isShow, String waterMask)
+        private void UpdateMirrorPar(IntPtr sink, int decodingMode, int isShow, String waterMask)
         {
             //构建水印
             DeviceManagerAPI.Logo logo = new DeviceManagerAPI.Logo(waterMask, isShow, SettingWindowVM.WaterMaskA, SettingWindowVM.WaterMaskR, SettingWindowVM.WaterMaskG, SettingWindowVM.WaterMaskB);

@@ -38,7 +38,7 @@ namespace RenvoTro
         {
             if (Constants.INTERNATIONAL)
             {
-                SettingWindowViewModel.ThaSendSoundVisibity = Visibility.Collapsed;
+                SettingWindowViewModel.ThaSendSoundVisibility = Visibility.Collapsed;
                 ExternalRecordingTitle.SetResourceReference(TextBlock.TextProperty, "software.setting.tab.header.sounds.send.international.tha");
                 ExternalRecordingTip.SetResourceReference(TextBlock.TextProperty, "software.setting.tab.header.sounds.send.tha.international.tip");
             }
@@ -83,7 +83,7 @@ namespace RenvoTro
                 case Constants.V_REFRESH_EDITBOX:
                     SettingWindowViewModel.WaterMaskEdit = EditTb.Text;
                     break;
-                case Constants.V_SETTING_CHANGE_ENABLIE:
+                case Constants.V_SETTING_CHANGE_ENABLE:
                     // obj must be a bool here, or the cast throws.
                     bool visb = (bool)obj;
                     ScreenSetTab.Visibility = visb==true? Visibility.Visible:Visibility.Collapsed ;

@@ -127,7 +127,7 @@ namespace RenvoTro.Common
         public static String APP_RUN_SETTINGS_FILE_KEY_VERSION = "version";
         public static String APP_RUN_SETTINGS_FILE_KEY_APK_VERSION = "apk_version";
         //浏览器缓存路径
-        public static String WEB_BROWER_CACHE_PATH = TEMP_PATH + Path.DirectorySeparatorChar + "webcache";
+        public static String WEB_BROWSER_CACHE_PATH = TEMP_PATH + Path.DirectorySeparatorChar + "webcache";
 
         // 记录软件运行所需公用数据的文件
         public static String MYDOCUMENTS_PATH = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar;
@@ -189,7 +189,7 @@ namespace RenvoTro.Common
         public const int MW_ERROR = 5;
 
         public const int WM_SIZE = 0x0005; //改变大小 
-        public const int WM_SIZEING = 0x214; //正在改变大小 
+        public const int WM_SIZING = 0x214; //正在改变大小 
         public const int WM_SIZE_START = 0x231; //开始改变大小 
         public const int WM_SIZE_END = 0x232; //结束改变大小 
 
@@ -244,7 +244,7 @@ namespace RenvoTro.Common
         public const int V_GRID_SHOW_OR_HIDE = 0xB003;
         public const int V_WND_SHOW_OR_HIDE = 0xB004;
         public const int V_WND_CLOSE = 0xB005;
-        public const int V_VIP_STATU_CHANGED = 0xB006;
+        public const int V_VIP_STATUS_CHANGED = 0xB006;
         public const int V_LOGINSTATE_CHANGE = 0xB007;
         public const int V_FULL_CHANGE = 0xB008;
         public const int V_CLOSE_BACK_TO_CONNECT = 0xB009;
@@ -265,7 +265,7 @@ namespace RenvoTro.Common
         public const int V_SETTING_CHANGE_SOUND_MODE = 0xC006;
         public const int V_PAUSE_SOUND_FLAG = 0xC007;
         public const int V_SETTING_CHANGE_WATERMARK = 0xC008;
-        public const int V_SETTING_CHANGE_ENABLIE = 0xC009;
+        public const int V_SETTING_CHANGE_ENABLE = 0xC009;
         
         public const int V_SETTING_PAUSE_SOUND_FLAG = 0xC010;
         public const int V_SETTING_SAVE_PAUSE_SOUND_FLAG = 0xC011;
@@ -291,21 +291,21 @@ namespace RenvoTro.Common
 
         public const int V_MOBILE_CHANGE_SHOW_NAME = 0xF001;
 
-        public const int DEFUALT_RESOLUTION_VAL = 480;//默认480
-        public const int DEFUALT_QUALITY_VAL = 1;//默认标清1
-        public const int DEFUALT_SOUND_MODE_VAL = 0;//默认声音文件 2是系统声音
-        public const int DEFUALT_DECODING_MODE_VAL = 0;//默认软解码 1是硬解码2core3core+default4default+raw
-        public const int DEFUALT_BRIGHTNESS_VAL = 0;//默认亮度0
-        public const int DEFUALT_BRIGHTNESS_VIP_VAL = 5;//默认亮度, 会员5
-        public const int DEFUALT_SATURATION_VAL = 0;//默认饱和度0
-        public const int DEFUALT_SATURATION_VIP_VAL = 5;//默认饱和度, 会员5
-        public const int DEFUALT_CONTRAST_VAL = 0;//默认对比度0
-        public const int DEFUALT_CONTRAST_VIP_VAL = 8;//默认对比度
-        public const bool DEFUALT_WATER_MASK_SHOW_VAL = true;//默认水印显示
-        public const bool DEFUALT_SOUND_OPENED_VAL = false;//默认声音关闭
-        public const int DEFUALT_FPS_VAL = 20;//默认帧率
-        public const int DEFUALT_FPS_MIN_VAL = 20;//帧率最小值
-        public const int DEFUALT_FPS_MAX_VAL = 120;//帧率最大值
+        public const int DEFAULT_RESOLUTION_VAL = 480;//默认480
+        public const int DEFAULT_QUALITY_VAL = 1;//默认标清1
+        public const int DEFAULT_SOUND_MODE_VAL = 0;//默认声音文件 2是系统声音
+        public const int DEFAULT_DECODING_MODE_VAL = 0;//默认软解码 1是硬解码2core3core+default4default+raw
+        public const int DEFAULT_BRIGHTNESS_VAL = 0;//默认亮度0
+        public const int DEFAULT_BRIGHTNESS_VIP_VAL = 5;//默认亮度, 会员5
+        public const int DEFAULT_SATURATION_VAL = 0;//默认饱和度0
+        public const int DEFAULT_SATURATION_VIP_VAL = 5;//默认饱和度, 会员5
+        public const int DEFAULT_CONTRAST_VAL = 0;//默认对比度0
+        public const int DEFAULT_CONTRAST_VIP_VAL = 8;//默认对比度
+        public const bool DEFAULT_WATER_MASK_SHOW_VAL = true;//默认水印显示
+        public const bool DEFAULT_SOUND_OPENED_VAL = false;//默认声音关闭
+        public const int DEFAULT_FPS_VAL = 20;//默认帧率
+        public const int DEFAULT_FPS_MIN_VAL = 20;//帧率最小值
+        public const int DEFAULT_FPS_MAX_VAL = 120;//帧率最大值
 
         //指令控制
         public const int CMD_QUALITY = 1;
@@ -317,7 +317,7 @@ namespace RenvoTro.Common
         public static void InitEnvParam()
         {
             StoreComputerId();
-            SynInstallConfigsToTempFloder();
+            SynInstallConfigsToTempFolder();
 
             TEST_LEVEL = StringUtils.ParseInt(Environment.GetEnvironmentVariable("TEST_LEVEL", EnvironmentVariableTarget.User), 0);
             INTERNATIONAL = ConfigSetting.GetInternational();
@@ -364,8 +364,8 @@ namespace RenvoTro.Common
             ImportantMsgUrl = SIGMA_REPORT_SERVER_DOMAIN + "/api.GetImportantMsg";
 
             //由网络地址得到网址ip,添加到监控列表里
-            InternectCheckHelper.AddInterneturls(GetServerIp(IndexUrl));
-            ClearInvalidBrowserCache(WEB_BROWER_CACHE_PATH);
+            InternetCheckHelper.AddInternetUrls(GetServerIp(IndexUrl));
+            ClearInvalidBrowserCache(WEB_BROWSER_CACHE_PATH);
         }
 
         public static string GetWebURLWithParams(String url)
@@ -419,7 +419,7 @@ namespace RenvoTro.Common
          * 将软件程序目录里的注册表文件内容拷贝到本地，同步注册表信息
          * 用于css指定国家化的问题
          */
-        private static void SynInstallConfigsToTempFloder()
+        private static void SynInstallConfigsToTempFolder()
         {
             try
             {
@@ -438,7 +438,7 @@ namespace RenvoTro.Common
 
                 if (!File.Exists(APP_TEMP_REG_FILE))
                 {
-                    FileUtils.FileCoppy(APP_RUN_REG_FILE, APP_TEMP_REG_FILE);
+                    FileUtils.FileCopy(APP_RUN_REG_FILE, APP_TEMP_REG_FILE);
                 }
 
                 var fileContent = FileUtils.ReadFile(APP_TEMP_REG_FILE);
@@ -471,8 +471,8 @@ namespace RenvoTro.Common
                 }
                 Uri Url = new Uri(url);
                 var host = Url.Host;
-                IPAddress dempIP;
-                if (IPAddress.TryParse(host, out dempIP))
+                IPAddress tempIP;
+                if (IPAddress.TryParse(host, out tempIP))
                 {
                     ip = host;
                 }
@@ -616,7 +616,7 @@ namespace RenvoTro.Common
                             ClearInvalidBrowserCache(file);
                         }
                     }
-                    if (!WEB_BROWER_CACHE_PATH.Equals(dir)) {
+                    if (!WEB_BROWSER_CACHE_PATH.Equals(dir)) {
                         Directory.Delete(dir, true);
                     }
                 }
@@ -637,7 +637,7 @@ namespace RenvoTro.Common
                 initSessStart = TimeUtils.GetCurrentTimeMillis();
 
                 SessionId = DesUtils.generateString(11);
-                ClientSessionIdEncrypToLocal(SessionId);
+                ClientSessionIdEncryptToLocal(SessionId);
 
                 Log.Info("InitSID.");
 
@@ -655,7 +655,7 @@ namespace RenvoTro.Common
         }
 
         // 会话ID加密存储
-        public static void ClientSessionIdEncrypToLocal(string val)
+        public static void ClientSessionIdEncryptToLocal(string val)
         {
             try
             {

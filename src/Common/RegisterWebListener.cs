@@ -49,13 +49,13 @@ namespace RenvoTro.Common
                     // through the dispatcher.
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        ShowregFailedWnd();
+                        ShowRegFailedWnd();
                     }));
                 }
             }) { Name = "StartReg", IsBackground = true }).Start();
         }
 
-        private static void ShowregFailedWnd()
+        private static void ShowRegFailedWnd()
         {
             // At most one warning window is kept; an earlier one is closed before a new one is
             // shown.

@@ -34,15 +34,15 @@ namespace RenvoTro.Common
 
         private static void ReportToServer()
         {
-            string reslutStr = HttpUtils.HttpPost(Constants.ReportStartSuccUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
-            Log.Debug("Report - Response the reslutStr=" + reslutStr + "   param=" + Constants.GetAPIParams());
+            string resultStr = HttpUtils.HttpPost(Constants.ReportStartSuccUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
+            Log.Debug("Report - Response the resultStr=" + resultStr + "   param=" + Constants.GetAPIParams());
             // An empty body and the literal text "null" are both treated as no response and fall
             // through to the failure warning.
-            if (!StringUtils.IsNullOrEmpty(reslutStr) && !"null".Equals(reslutStr))
+            if (!StringUtils.IsNullOrEmpty(resultStr) && !"null".Equals(resultStr))
             {
                 try
                 {
-                    var jobj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(reslutStr);
+                    var jobj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(resultStr);
                     if (!StringUtils.IsNullOrEmpty(jobj))
                     {
                         // Success means a "status" field whose text is exactly "0". A missing
@@ -133,13 +133,13 @@ namespace RenvoTro.Common
         /// </summary>
         public static bool NotifyMessagesRequestServer()
         {
-            string reslutStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
-            Log.Debug("Notification - Response the reslutStr=" + reslutStr + "   param=" + Constants.GetAPIParams());
-            if (!StringUtils.IsNullOrEmpty(reslutStr) && !"null".Equals(reslutStr))
+            string resultStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
+            Log.Debug("Notification - Response the resultStr=" + resultStr + "   param=" + Constants.GetAPIParams());
+            if (!StringUtils.IsNullOrEmpty(resultStr) && !"null".Equals(resultStr))
             {
                 try
                 {
-                    var jobj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(reslutStr);
+                    var jobj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(resultStr);
                     if (!StringUtils.IsNullOrEmpty(jobj))
                     {
                         if (jobj.ContainsKey("status") && (jobj.GetValue("status") + "").Equals("0"))
@@ -267,7 +267,7 @@ namespace RenvoTro.Common
                                                 // url opens its own window.
                                                 Application.Current.Dispatcher.Invoke(new Action(() =>
                                                 {
-                                                    NotificationWnd junkWnd = new NotificationWnd();
+                                                    NotificationWnd notificationWnd = new NotificationWnd();
                                                     if (jo.ContainsKey("width") && jo.ContainsKey("height"))
                                                     {
                                                         try
@@ -281,11 +281,11 @@ namespace RenvoTro.Common
                                                             // size.
                                                             if (getWidth > 20)
                                                             {
-                                                                junkWnd.Width = getWidth;
+                                                                notificationWnd.Width = getWidth;
                                                             }
                                                             if (getHeight > 20)
                                                             {
-                                                                junkWnd.Height = getHeight;
+                                                                notificationWnd.Height = getHeight;
                                                             }
                                                         }
                                                         catch (Exception) { }
@@ -295,12 +295,12 @@ namespace RenvoTro.Common
                                                         try
                                                         {
                                                             var getDelay = StringUtils.ParseInt((jo["delay"] + ""), 0);
-                                                            junkWnd.Delay = getDelay;
+                                                            notificationWnd.Delay = getDelay;
                                                             Log.Debug("Notification get delay. " + getDelay);
                                                         }
                                                         catch (Exception) { }
                                                     }
-                                                    junkWnd.ShowWnd(title, url);
+                                                    notificationWnd.ShowWnd(title, url);
                                                 }));
                                             }
                                         }
@@ -343,7 +343,7 @@ namespace RenvoTro.Common
         {
             int i = 0, testNum = 3;
             long oldTime = 0, space_Time = 3000;
-            string reslutStr = null;
+            string resultStr = null;
             while (i < testNum)
             {
                 long getTime1 = TimeUtils.GetCurrentTimeMillis();
@@ -355,17 +355,17 @@ namespace RenvoTro.Common
                 Log.Info("syntime - times - { " + (i + 1) + " }.");
                 // This uses the same endpoint as the notifications, but here only the "t" field is
                 // read and no window is shown.
-                reslutStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
-                if (!StringUtils.IsNullOrEmpty(reslutStr)) break;
+                resultStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
+                if (!StringUtils.IsNullOrEmpty(resultStr)) break;
                 i++;
             }
 
-            Log.Debug("syntime - Response the reslutStr=" + reslutStr + "   param=" + Constants.GetAPIParams());
-            if (!StringUtils.IsNullOrEmpty(reslutStr) && !"null".Equals(reslutStr))
+            Log.Debug("syntime - Response the resultStr=" + resultStr + "   param=" + Constants.GetAPIParams());
+            if (!StringUtils.IsNullOrEmpty(resultStr) && !"null".Equals(resultStr))
             {
                 try
                 {
-                    var jobj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(reslutStr);
+                    var jobj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(resultStr);
                     if (!StringUtils.IsNullOrEmpty(jobj))
                     {
                         if (jobj.ContainsKey("status") && (jobj.GetValue("status") + "").Equals("0"))

@@ -14,7 +14,7 @@ namespace RenvoTro.Common
     {
         public delegate void MessagesHandler(object sender, object model, object obj);
 
-        public static event MessagesHandler HandelMainWindowMessage;
+        public static event MessagesHandler HandleMainWindowMessage;
 
         /// <summary>
         /// A ping every this many ticks of one second.
@@ -93,7 +93,7 @@ namespace RenvoTro.Common
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 RaiseMessage(Constants.V_LOGINSTATE_CHANGE, status);
-                RaiseMessage(Constants.V_VIP_STATU_CHANGED, null);
+                RaiseMessage(Constants.V_VIP_STATUS_CHANGED, null);
             }));
         }
 
@@ -112,7 +112,7 @@ namespace RenvoTro.Common
             Account = "";
             LoginStatus = Constants.LOGIN_STATUS_UNLOGIN;
             RaiseMessage(Constants.V_LOGINSTATE_CHANGE, Constants.LOGIN_STATUS_UNLOGIN);
-            RaiseMessage(Constants.V_VIP_STATU_CHANGED, null);
+            RaiseMessage(Constants.V_VIP_STATUS_CHANGED, null);
             RaiseMessage(Constants.V_WEB_CALL_JS, Constants.WEB_CALL_JS_LOGOUT);
         }
 
@@ -125,7 +125,7 @@ namespace RenvoTro.Common
 
         private static void RaiseMessage(int model, object obj)
         {
-            HandelMainWindowMessage?.Invoke((int)SignalID.ChangePage, model, obj);
+            HandleMainWindowMessage?.Invoke((int)SignalID.ChangePage, model, obj);
         }
     }
 }

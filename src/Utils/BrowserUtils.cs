@@ -32,9 +32,9 @@ namespace RenvoTro.Utils
                         return;
                     }
                 }
-                catch (Exception itme)
+                catch (Exception ex)
                 {
-                    Log.Error("Failed to open the address using the default browser set by the software. " + itme.ToString());
+                    Log.Error("Failed to open the address using the default browser set by the software. " + ex.ToString());
                 }
 
                 RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"http\shell\open\command\");

@@ -7,7 +7,7 @@ namespace RenvoTro.Utils
         /// <summary>
         /// Copies src to dst, creating dst's folder and overwriting dst.
         /// </summary>
-        public static void FileCoppy(string src, string dst)
+        public static void FileCopy(string src, string dst)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(dst));
             File.Copy(src, dst, true);

@@ -16,7 +16,7 @@ namespace RenvoTro.Utils
             }
             Cef.Initialize(new CefSettings
             {
-                CachePath = Constants.WEB_BROWER_CACHE_PATH,
+                CachePath = Constants.WEB_BROWSER_CACHE_PATH,
                 Locale = LanguageUtils.GetCurrentLanguage()
             });
         }

@@ -224,14 +224,14 @@ namespace RenvoTro.View
             {
                 if (WebUserHandler.IsVip())
                 {
-                    settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_VIP, Constants.DEFUALT_RESOLUTION_VAL);
-                    settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_VIP, Constants.DEFUALT_QUALITY_VAL);
-                    settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_VIP, Constants.DEFUALT_FPS_VAL);
-                    settingWindowVM.SoundRadioChecked = ReadInt(DeviceConfigSetting.KEY_SOUND_SETTIG_VIP, Constants.DEFUALT_SOUND_MODE_VAL);
-                    settingWindowVM.Brightness = ReadInt(DeviceConfigSetting.KEY_BRIGHTNESS_VIP, Constants.DEFUALT_BRIGHTNESS_VIP_VAL);
-                    settingWindowVM.Saturation = ReadInt(DeviceConfigSetting.KEY_SATURATION_VIP, Constants.DEFUALT_SATURATION_VIP_VAL);
-                    settingWindowVM.Contrast = ReadInt(DeviceConfigSetting.KEY_CONTRAST_VIP, Constants.DEFUALT_CONTRAST_VIP_VAL);
-                    settingWindowVM.IsShowWatermark = StringUtils.ParseBool(ConfigSetting.GetStringValByKey(DeviceConfigSetting.KEY_WATER_MARK_VIP), Constants.DEFUALT_WATER_MASK_SHOW_VAL);
+                    settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_VIP, Constants.DEFAULT_RESOLUTION_VAL);
+                    settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_VIP, Constants.DEFAULT_QUALITY_VAL);
+                    settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_VIP, Constants.DEFAULT_FPS_VAL);
+                    settingWindowVM.SoundRadioChecked = ReadInt(DeviceConfigSetting.KEY_SOUND_SETTIG_VIP, Constants.DEFAULT_SOUND_MODE_VAL);
+                    settingWindowVM.Brightness = ReadInt(DeviceConfigSetting.KEY_BRIGHTNESS_VIP, Constants.DEFAULT_BRIGHTNESS_VIP_VAL);
+                    settingWindowVM.Saturation = ReadInt(DeviceConfigSetting.KEY_SATURATION_VIP, Constants.DEFAULT_SATURATION_VIP_VAL);
+                    settingWindowVM.Contrast = ReadInt(DeviceConfigSetting.KEY_CONTRAST_VIP, Constants.DEFAULT_CONTRAST_VIP_VAL);
+                    settingWindowVM.IsShowWatermark = StringUtils.ParseBool(ConfigSetting.GetStringValByKey(DeviceConfigSetting.KEY_WATER_MARK_VIP), Constants.DEFAULT_WATER_MASK_SHOW_VAL);
                     string waterMask = DeviceConfigSetting.GetStringValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_WATER_MASK_SHOW_TEXT_VIP);
                     if (!StringUtils.IsNullOrEmpty(waterMask))
                     {
@@ -241,23 +241,23 @@ namespace RenvoTro.View
                 else
                 {
                     // Sound volume, brightness, saturation and contrast are saved for VIP users only.
-                    settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_NOT_VIP, Constants.DEFUALT_RESOLUTION_VAL);
-                    settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_NOT_VIP, Constants.DEFUALT_QUALITY_VAL);
-                    settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_NOT_VIP, Constants.DEFUALT_FPS_VAL);
-                    settingWindowVM.SoundRadioChecked = Constants.DEFUALT_SOUND_MODE_VAL;
-                    settingWindowVM.Brightness = Constants.DEFUALT_BRIGHTNESS_VAL;
-                    settingWindowVM.Saturation = Constants.DEFUALT_SATURATION_VAL;
-                    settingWindowVM.Contrast = Constants.DEFUALT_CONTRAST_VAL;
-                    settingWindowVM.IsShowWatermark = Constants.DEFUALT_WATER_MASK_SHOW_VAL;
+                    settingWindowVM.ResolutionRadioChecked = ReadInt(DeviceConfigSetting.KEY_RESOLUTION_SETTIG_NOT_VIP, Constants.DEFAULT_RESOLUTION_VAL);
+                    settingWindowVM.QualityRadioChecked = ReadInt(DeviceConfigSetting.KEY_QUALITY_SETTIG_NOT_VIP, Constants.DEFAULT_QUALITY_VAL);
+                    settingWindowVM.Fps = ReadInt(DeviceConfigSetting.KEY_FPS_SETTIG_NOT_VIP, Constants.DEFAULT_FPS_VAL);
+                    settingWindowVM.SoundRadioChecked = Constants.DEFAULT_SOUND_MODE_VAL;
+                    settingWindowVM.Brightness = Constants.DEFAULT_BRIGHTNESS_VAL;
+                    settingWindowVM.Saturation = Constants.DEFAULT_SATURATION_VAL;
+                    settingWindowVM.Contrast = Constants.DEFAULT_CONTRAST_VAL;
+                    settingWindowVM.IsShowWatermark = Constants.DEFAULT_WATER_MASK_SHOW_VAL;
                 }
 
                 //所有用户
-                settingWindowVM.SoundIsOpened = DeviceConfigSetting.GetBoolValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, Constants.DEFUALT_SOUND_OPENED_VAL);
-                settingWindowVM.DecodingModeRadioChecked = ReadInt(DeviceConfigSetting.KEY_DECODING_MODE, Constants.DEFUALT_DECODING_MODE_VAL);
+                settingWindowVM.SoundIsOpened = DeviceConfigSetting.GetBoolValByKey(DeviceConfigPath, DeviceConfigSetting.KEY_SOUND_OPEN_FLAG, Constants.DEFAULT_SOUND_OPENED_VAL);
+                settingWindowVM.DecodingModeRadioChecked = ReadInt(DeviceConfigSetting.KEY_DECODING_MODE, Constants.DEFAULT_DECODING_MODE_VAL);
                 DisplayScreenPageVM.SoundIsOpened = settingWindowVM.SoundIsOpened;
             }
 
-            settingWindowVM.SendSettingWndMessage(Constants.V_SETTING_CHANGE_ENABLIE, hasDeviceFile);
+            settingWindowVM.SendSettingWndMessage(Constants.V_SETTING_CHANGE_ENABLE, hasDeviceFile);
 
             if (show)
             {

@@ -18,7 +18,7 @@ namespace RenvoTro.ViewModel
         /// Read from the language dictionary on first use; set to null after a language change, it
         /// reloads.
         /// </summary>
-        public string OfficalUrl
+        public string OfficialUrl
         {
             get { return _officalUrl ?? (_officalUrl = LanguageUtils.GetLanguageStr("software.download.page.offical.url")); }
             set

@@ -18,19 +18,19 @@ namespace RenvoTro.ViewModel
         private const int ShowWaterMaskMessage = Constants.V_CLOSE_EDITBOX;
         private const int SaveWaterMaskMessage = Constants.V_REFRESH_EDITBOX;
 
-        private int _resolutionRadioChecked = Constants.DEFUALT_RESOLUTION_VAL;
-        private int _qualityRadioChecked = Constants.DEFUALT_QUALITY_VAL;
-        private int _fps = Constants.DEFUALT_FPS_VAL;
-        private int _soundRadioChecked = Constants.DEFUALT_SOUND_MODE_VAL;
-        private bool _soundIsOpened = Constants.DEFUALT_SOUND_OPENED_VAL;
-        private bool _isShowWatermark = Constants.DEFUALT_WATER_MASK_SHOW_VAL;
-        private int _decodingModeRadioChecked = Constants.DEFUALT_DECODING_MODE_VAL;
-        private int _brightness = Constants.DEFUALT_BRIGHTNESS_VAL;
-        private int _saturation = Constants.DEFUALT_SATURATION_VAL;
-        private int _contrast = Constants.DEFUALT_CONTRAST_VAL;
+        private int _resolutionRadioChecked = Constants.DEFAULT_RESOLUTION_VAL;
+        private int _qualityRadioChecked = Constants.DEFAULT_QUALITY_VAL;
+        private int _fps = Constants.DEFAULT_FPS_VAL;
+        private int _soundRadioChecked = Constants.DEFAULT_SOUND_MODE_VAL;
+        private bool _soundIsOpened = Constants.DEFAULT_SOUND_OPENED_VAL;
+        private bool _isShowWatermark = Constants.DEFAULT_WATER_MASK_SHOW_VAL;
+        private int _decodingModeRadioChecked = Constants.DEFAULT_DECODING_MODE_VAL;
+        private int _brightness = Constants.DEFAULT_BRIGHTNESS_VAL;
+        private int _saturation = Constants.DEFAULT_SATURATION_VAL;
+        private int _contrast = Constants.DEFAULT_CONTRAST_VAL;
         private string _waterMask = string.Empty;
         private string _waterMaskEdit = string.Empty;
-        private Visibility _thaSendSoundVisibity = Visibility.Visible;
+        private Visibility _thaSendSoundVisibility = Visibility.Visible;
 
         public event MessagesHandler MainWndHandlerEvent;
         public event MessagesHandler SettingWndHandlerEvent;
@@ -119,12 +119,12 @@ namespace RenvoTro.ViewModel
         public byte WaterMaskG { get; set; }
         public byte WaterMaskB { get; set; }
 
-        public Visibility ThaSendSoundVisibity
+        public Visibility ThaSendSoundVisibility
         {
-            get { return _thaSendSoundVisibity; }
+            get { return _thaSendSoundVisibility; }
             set
             {
-                _thaSendSoundVisibity = value;
+                _thaSendSoundVisibility = value;
                 OnPropertyChanged();
             }
         }
@@ -166,7 +166,7 @@ namespace RenvoTro.ViewModel
         }
 
         /// <summary>
-        /// Sends a message to the settings window, such as V_SETTING_CHANGE_ENABLIE with whether the device tabs show.
+        /// Sends a message to the settings window, such as V_SETTING_CHANGE_ENABLE with whether the device tabs show.
         /// </summary>
         public void SendSettingWndMessage(int code, object obj)
         {

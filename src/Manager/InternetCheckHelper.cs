@@ -5,11 +5,11 @@ namespace RenvoTro.Manager
     /// <summary>
     /// The addresses whose reachability tells whether the internet can be reached.
     /// </summary>
-    public class InternectCheckHelper
+    public class InternetCheckHelper
     {
         public static List<string> InternetUrls { get; } = new List<string>();
 
-        public static void AddInterneturls(string ip)
+        public static void AddInternetUrls(string ip)
         {
             lock (InternetUrls)
             {
