@@ -284,7 +284,7 @@ namespace RenvoTro
                         // Aspect ratio is width over height as a float; a phone reporting 1080 by
                         // 2340 gives about 0.4615. A height of zero gives infinity rather than an
                         // exception, because the division is done in floating point.
-                        displayWindow.AspectRatio = wparam * 1.0f / (int)lparam * 1.0f; //计算实时宽高比
+                        displayWindow.AspectRatio = wparam * 1.0f / (int)lparam; //计算实时宽高比
 
                         //调整窗体默认大小，先算宽再算高
                         if (displayWindow.MobileWidth > displayWindow.MobileHeight)
@@ -294,8 +294,7 @@ namespace RenvoTro
                             // ratio of 2.1667 gives about 369. A square phone (width equal to
                             // height) matches neither branch and keeps the window's own default
                             // size.
-                            float height = 800f / displayWindow.AspectRatio;
-                            displayWindow.Height = height;
+                            displayWindow.Height = 800f / displayWindow.AspectRatio;
                         }
                         else if (displayWindow.MobileWidth < displayWindow.MobileHeight)
                         {
@@ -305,8 +304,7 @@ namespace RenvoTro
                             // picture), so the picture itself keeps the phone's ratio. With an
                             // NCHeight of 40 and a ratio of 0.4615, the width is 760 * 0.4615,
                             // about 351.
-                            double width = (800d - displayWindow.NCHeight) * displayWindow.AspectRatio;
-                            displayWindow.Width = width;
+                            displayWindow.Width = (800d - displayWindow.NCHeight) * displayWindow.AspectRatio;
                         }
 
                         //判断手机横竖屏
@@ -399,7 +397,7 @@ namespace RenvoTro
                                 //获取phone宽高并处理显示
                                 displayWindow.MobileWidth = wparam;
                                 displayWindow.MobileHeight = (int)lparam;
-                                displayWindow.AspectRatio = wparam * 1.0f / (int)lparam * 1.0f; //计算实时宽高比
+                                displayWindow.AspectRatio = wparam * 1.0f / (int)lparam; //计算实时宽高比
 
                                 //判断手机横竖屏
                                 CheckHorOrVerScreen(displayWindow);
@@ -884,7 +882,7 @@ namespace RenvoTro
                         {
                             break;
                         }
-                        int iPause = (SettingWindowVM.getPauseSoundStatus());//判断当前声音是否为静音
+                        int iPause = SettingWindowVM.getPauseSoundStatus();//判断当前声音是否为静音
                         //改变设备声音
                         IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, iVolume);
@@ -906,7 +904,7 @@ namespace RenvoTro
                         {
                             break;
                         }
-                        int iPause = (SettingWindowVM.getPauseSoundStatus());//判断当前声音是否为静音
+                        int iPause = SettingWindowVM.getPauseSoundStatus();//判断当前声音是否为静音
                         //改变设备声音
                         IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, SettingWindowVM.SoundRadioChecked);

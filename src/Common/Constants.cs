@@ -396,22 +396,19 @@ namespace RenvoTro.Common
 
         public static string GetBuyURLWithParams(String url)
         {
-            url = GetWebURLWithParams(url) + "&a=open_buy";
-
-            return url;
+            return GetWebURLWithParams(url) + "&a=open_buy";
         }
 
         //API调用前置条件校验参数
         public static string GetAPIParams()
         {
-            string url = "{"
+            return "{"
                 + "\"deviceId\":\"" + GetComputerId() +"\""
                 + ", \"version\":\"" + GetVersion() + "\""
                 + ", \"language\":\"" + LanguageUtils.GetCurrentLanguage() + "\""
                 + ", \"international\":\"" + INTERNATIONAL.ToString().ToLower() + "\""
                 + ", \"productId\":\"" + PRODUCT_ID + "\""
                 + "}";
-            return url;
         }
 
         /**
@@ -498,10 +495,9 @@ namespace RenvoTro.Common
             string ver = "";
             try
             {
-                string runSettingsFile = APP_RUN_SETTINGS_FILE;
-                if (File.Exists(runSettingsFile))
+                if (File.Exists(APP_RUN_SETTINGS_FILE))
                 {
-                    PropertyOper operSet = new PropertyOper(runSettingsFile);
+                    PropertyOper operSet = new PropertyOper(APP_RUN_SETTINGS_FILE);
                     if (operSet.ContainsKey(APP_RUN_SETTINGS_FILE_KEY_VERSION))
                     {
                         ver = operSet.getProperty(APP_RUN_SETTINGS_FILE_KEY_VERSION, "");
@@ -521,10 +517,9 @@ namespace RenvoTro.Common
             string ver = "";
             try
             {
-                string runSettingsFile = APP_RUN_SETTINGS_FILE;
-                if (File.Exists(runSettingsFile))
+                if (File.Exists(APP_RUN_SETTINGS_FILE))
                 {
-                    PropertyOper operSet = new PropertyOper(runSettingsFile);
+                    PropertyOper operSet = new PropertyOper(APP_RUN_SETTINGS_FILE);
                     if (operSet.ContainsKey(APP_RUN_SETTINGS_FILE_KEY_APK_VERSION))
                     {
                         ver = operSet.getProperty(APP_RUN_SETTINGS_FILE_KEY_APK_VERSION, "");

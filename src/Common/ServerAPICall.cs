@@ -161,7 +161,7 @@ namespace RenvoTro.Common
                                                 var stringICMark = ConfigSetting.GetStringValByKey("IMPORTANT_NOTIFY_IC_" + key);
                                                 if (StringUtils.IsNullOrEmpty(stringICMark) || !stringICMark.Equals(stringIC))
                                                 {
-                                                    ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_IC_" + key, stringIC.ToString());
+                                                    ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_IC_" + key, stringIC);
                                                     ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_NO_TIP", false.ToString());
                                                 }
                                             }
