@@ -319,7 +319,7 @@ namespace RenvoTro
                         this.DisplayNotifyIcon.ShowBalloonTip(LanguageUtils.GetLanguageStr("Tip"), LanguageUtils.GetLanguageStr("software.notify.hide.tip"), BalloonIcon.Info);
 
                         //开启投屏
-                        DeviceManagerAPI.StartMirror(sink, displayWindow.WndHander);
+                        DeviceManagerAPI.StartMirror(sink, displayWindow.WndHandle);
                         Log.Info("Device Strat Mirror Display...");
 
                         //检测APP

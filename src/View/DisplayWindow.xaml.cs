@@ -36,7 +36,7 @@ namespace RenvoTro.View
         /// <summary>
         /// The handle the engine draws the phone's screen into.
         /// </summary>
-        public IntPtr WndHander
+        public IntPtr WndHandle
         {
             get { return DisplayPanel.Handle; }
         }

@@ -8,7 +8,7 @@ namespace RenvoTro.ViewModel
     /// </summary>
     public class DownloadAppPageViewModel : ViewModelBase
     {
-        private string _officalUrl;
+        private string _officialUrl;
 
         public event MessagesHandler MessagesHandlerEvent;
 
@@ -20,10 +20,10 @@ namespace RenvoTro.ViewModel
         /// </summary>
         public string OfficialUrl
         {
-            get { return _officalUrl ?? (_officalUrl = LanguageUtils.GetLanguageStr("software.download.page.offical.url")); }
+            get { return _officialUrl ?? (_officialUrl = LanguageUtils.GetLanguageStr("software.download.page.offical.url")); }
             set
             {
-                _officalUrl = value;
+                _officialUrl = value;
                 OnPropertyChanged();
             }
         }
