@@ -1,8 +1,7 @@
 // Stand-in for the native mirroring engine (the device host that receives the phones' screens),
-// which is not rebuilt here. It keeps what it is told; no phone ever connects through it, and
+// which is not rebuilt here. No phone ever connects through it; its settings calls do nothing, and
 // StopMirror reports the sink offline through the callback as the engine does.
 using System;
-using System.Collections.Generic;
 using System.Threading;
 
 namespace RenvoTro.Common
@@ -20,46 +19,28 @@ namespace RenvoTro.Common
             public string Text; public int IsShow; public byte A, R, G, B;
         }
 
-        public string LogPath { get; private set; }
-        public string Name { get; private set; }
-        public string DetectName { get; private set; }
         private ScreenCallback callback;
-        /// <summary>What each sink was last told, by the name of the call.</summary>
-        public Dictionary<IntPtr, Dictionary<string, object[]>> Sinks { get; } = new Dictionary<IntPtr, Dictionary<string, object[]>>();
 
-        private void Keep(IntPtr sink, string call, params object[] values)
-        {
-            if (!Sinks.ContainsKey(sink)) Sinks[sink] = new Dictionary<string, object[]>();
-            Sinks[sink][call] = values;
-        }
+        public void SetDisplayLog(string path) { }
 
-        public void SetDisplayLog(string path) { LogPath = path; }
+        public void Init(string name, ScreenCallback screenCallback) { callback = screenCallback; }
 
-        public void Init(string name, ScreenCallback screenCallback) { Name = name; callback = screenCallback; }
+        public void SetDetectName(string name) { }
 
-        public void SetDetectName(string name) { DetectName = name; }
-
-        public void StartMirror(IntPtr sink, IntPtr hwnd) { Keep(sink, "StartMirror", hwnd); }
+        public void StartMirror(IntPtr sink, IntPtr hwnd) { }
 
         public void StopMirror(IntPtr sink)
         {
-            Sinks.Remove(sink);
             // The engine reports on its own thread, after the call has returned.
             ThreadPool.QueueUserWorkItem(state => callback?.Invoke(sink, 1, 0, 0));
         }
 
-        public void MirrorQuality(IntPtr sink, int cmd, int value) { Keep(sink, "MirrorQuality" + cmd, value); }
+        public void MirrorQuality(IntPtr sink, int cmd, int value) { }
 
-        public void PlayAudioMirror(IntPtr sink, int pause, int volume) { Keep(sink, "PlayAudioMirror", pause, volume); }
+        public void PlayAudioMirror(IntPtr sink, int pause, int volume) { }
 
-        public void EffectMirror(IntPtr sink, bool enable, int brightness, int contrast, int saturation)
-        {
-            Keep(sink, "EffectMirror", enable, brightness, contrast, saturation);
-        }
+        public void EffectMirror(IntPtr sink, bool enable, int brightness, int contrast, int saturation) { }
 
-        public void MirrorPar(IntPtr sink, int decodingMode, int a, int b, int c, Logo logo)
-        {
-            Keep(sink, "MirrorPar", decodingMode, a, b, c, logo);
-        }
+        public void MirrorPar(IntPtr sink, int decodingMode, int a, int b, int c, Logo logo) { }
     }
 }
