@@ -649,19 +649,19 @@ namespace RenvoTro
                         {
                             case Constants.LOGIN_STATUS_LOGINED://注册
                                 UpdateLoginShowImage(ImageUtils.BitmapToBitmapImage(Properties.Resources.icon_logined));
-                                WindowFunctionBarVM.Islogined = true;
+                                WindowFunctionBarVM.IsLogined = true;
                                 this.SettingWindow.SetWatermarkColorVal((Color)ColorConverter.ConvertFromString(ConfigSetting.GetWatermarkDefColor()));
                                 break;
 
                             case Constants.LOGIN_STATUS_VIP://VIP
                                 UpdateLoginShowImage(ImageUtils.BitmapToBitmapImage(Properties.Resources.icon_logined_vip));
-                                WindowFunctionBarVM.Islogined = true;
+                                WindowFunctionBarVM.IsLogined = true;
                                 this.SettingWindow.SetWatermarkColorVal((Color)ColorConverter.ConvertFromString(ConfigSetting.GetWatermarkColor()));
                                 break;
 
                             default:
                                 UpdateLoginShowImage(ImageUtils.BitmapToBitmapImage(Properties.Resources.icon_unlogin));
-                                WindowFunctionBarVM.Islogined = false;
+                                WindowFunctionBarVM.IsLogined = false;
                                 this.SettingWindow.SetWatermarkColorVal((Color)ColorConverter.ConvertFromString(ConfigSetting.GetWatermarkDefColor()));
                                 break;
                         }
@@ -882,7 +882,7 @@ namespace RenvoTro
                         {
                             break;
                         }
-                        int iPause = SettingWindowVM.getPauseSoundStatus();//判断当前声音是否为静音
+                        int iPause = SettingWindowVM.GetPauseSoundStatus();//判断当前声音是否为静音
                         //改变设备声音
                         IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, iVolume);
@@ -904,7 +904,7 @@ namespace RenvoTro
                         {
                             break;
                         }
-                        int iPause = SettingWindowVM.getPauseSoundStatus();//判断当前声音是否为静音
+                        int iPause = SettingWindowVM.GetPauseSoundStatus();//判断当前声音是否为静音
                         //改变设备声音
                         IntPtr sink = this.DeviceDictionary[this.SettingDisWnd];
                         this.DeviceManagerAPI.PlayAudioMirror(sink, iPause, SettingWindowVM.SoundRadioChecked);

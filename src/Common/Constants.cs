@@ -41,7 +41,7 @@ namespace RenvoTro.Common
         public static int MAX_LOG_SIZE = 104857600;
         public static Boolean DEVELOP_MODE = false;
         public static int DEVELOP_MODE_COUNT = 5;
-        public static int THTTP_GET_TIMEOUT = 30000;//30s 超时
+        public static int HTTP_POST_TIMEOUT = 30000;//30s 超时
         
         public static int MAIN_WND_DEF_W = 760;
         public static int MAIN_WND_DEF_H = 475;

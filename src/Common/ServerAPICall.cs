@@ -34,7 +34,7 @@ namespace RenvoTro.Common
 
         private static void ReportToServer()
         {
-            string resultStr = HttpUtils.HttpPost(Constants.ReportStartSuccUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
+            string resultStr = HttpUtils.HttpPost(Constants.ReportStartSuccUrl, Constants.GetAPIParams(), Constants.HTTP_POST_TIMEOUT);
             Log.Debug("Report - Response the resultStr=" + resultStr + "   param=" + Constants.GetAPIParams());
             // An empty body and the literal text "null" are both treated as no response and fall
             // through to the failure warning.
@@ -133,7 +133,7 @@ namespace RenvoTro.Common
         /// </summary>
         public static bool NotifyMessagesRequestServer()
         {
-            string resultStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
+            string resultStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.HTTP_POST_TIMEOUT);
             Log.Debug("Notification - Response the resultStr=" + resultStr + "   param=" + Constants.GetAPIParams());
             if (!StringUtils.IsNullOrEmpty(resultStr) && !"null".Equals(resultStr))
             {
@@ -355,7 +355,7 @@ namespace RenvoTro.Common
                 Log.Info("syntime - times - { " + (i + 1) + " }.");
                 // This uses the same endpoint as the notifications, but here only the "t" field is
                 // read and no window is shown.
-                resultStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.THTTP_GET_TIMEOUT);
+                resultStr = HttpUtils.HttpPost(Constants.ImportantMsgUrl, Constants.GetAPIParams(), Constants.HTTP_POST_TIMEOUT);
                 if (!StringUtils.IsNullOrEmpty(resultStr)) break;
                 i++;
             }

@@ -61,7 +61,7 @@ namespace RenvoTro.Common
 
         private static void PingServer()
         {
-            string body = HttpUtils.HttpPost(Constants.UserVipUrl, SessionParams(), Constants.THTTP_GET_TIMEOUT);
+            string body = HttpUtils.HttpPost(Constants.UserVipUrl, SessionParams(), Constants.HTTP_POST_TIMEOUT);
             if (StringUtils.IsNullOrEmpty(body))
             {
                 return;
@@ -104,7 +104,7 @@ namespace RenvoTro.Common
         public static void AccountLogout()
         {
             string param = SessionParams();
-            new Thread(() => HttpUtils.HttpPost(Constants.UserLogoutUrl, param, Constants.THTTP_GET_TIMEOUT))
+            new Thread(() => HttpUtils.HttpPost(Constants.UserLogoutUrl, param, Constants.HTTP_POST_TIMEOUT))
             {
                 Name = "AccountLogout",
                 IsBackground = true

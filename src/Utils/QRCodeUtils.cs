@@ -7,7 +7,7 @@ namespace RenvoTro.Utils
         /// <summary>
         /// The QR code of content as PNG bytes; drawQuietZones draws the blank border around it.
         /// </summary>
-        public static byte[] GenerQrCode(string content, bool drawQuietZones)
+        public static byte[] GenerateQrCode(string content, bool drawQuietZones)
         {
             using (var generator = new QRCodeGenerator())
             using (QRCodeData data = generator.CreateQrCode(content, QRCodeGenerator.ECCLevel.M))

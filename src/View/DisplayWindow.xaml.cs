@@ -75,7 +75,7 @@ namespace RenvoTro.View
             if (mainWindow.WindowFunctionBarVM != null)
             {
                 WindowFunctionBarVM.LoginStateImage = mainWindow.WindowFunctionBarVM.LoginStateImage;
-                WindowFunctionBarVM.Islogined = mainWindow.WindowFunctionBarVM.Islogined;
+                WindowFunctionBarVM.IsLogined = mainWindow.WindowFunctionBarVM.IsLogined;
             }
         }
 

@@ -224,7 +224,7 @@ namespace RenvoTro.ViewModel
             {
                 PcName = "DISPLAY-PC";
             }
-            ReFreshQrCode();
+            RefreshQrCode();
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace RenvoTro.ViewModel
         /// <param name="param">Parameter.</param>
         public void ExRefreshQrCodeCommand(object param)
         {
-            ReFreshQrCode();
+            RefreshQrCode();
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace RenvoTro.ViewModel
             }
             PcName = PcNameEdit;
             MainWindowPageMessages(Constants.VM_CHANGE_UI, ShowEditPcNameMessage, null);
-            ReFreshQrCode();
+            RefreshQrCode();
             ConfigSetting.SetComputerName(PcName);
             //PC名称进行了修改，需要重新连接
             MessagesHandlerEvent(Constants.VM_CHANGE_MOBILE, SysSetConnect, PcName);
@@ -380,7 +380,7 @@ namespace RenvoTro.ViewModel
         /// <summary>
         /// 刷新计算机二维码
         /// </summary> 
-        public void ReFreshQrCode()
+        public void RefreshQrCode()
         {
             // The QR payload carries the PC name, the fixed port 20057, a 1920x1080 size and the
             // APK version, and its address list comes from the current network state. Rebuild it
@@ -399,7 +399,7 @@ namespace RenvoTro.ViewModel
             // The phone reads this JSON, so the field names on QRCodeResult and QRCodeResultIps
             // are part of the format it scans.
             string content = JsonConvert.SerializeObject(resultVo);
-            QRImage = ImageUtils.ByteArrayToBitmapImage(QRCodeUtils.GenerQrCode(content, true));
+            QRImage = ImageUtils.ByteArrayToBitmapImage(QRCodeUtils.GenerateQrCode(content, true));
         }
     }
 }

@@ -132,7 +132,7 @@ namespace RenvoTro.ViewModel
         /// <summary>
         /// 1 (paused) while the sound is not opened, else 0.
         /// </summary>
-        public int getPauseSoundStatus()
+        public int GetPauseSoundStatus()
         {
             return SoundIsOpened ? 0 : 1;
         }

@@ -121,11 +121,11 @@ namespace RenvoTro.ViewModel
             }
         }
         /// <summary>
-        /// Setting Islogined raises no change notification for itself; only the two button
+        /// Setting IsLogined raises no change notification for itself; only the two button
         /// visibilities it updates notify their bindings.
         /// </summary>
         private bool isLogined;
-        public bool Islogined
+        public bool IsLogined
         {
             get
             {
@@ -243,7 +243,7 @@ namespace RenvoTro.ViewModel
 
         private void ExLogoutBtnClickCommand(object parm)
         {
-            // Only requests the logout; the login and logout buttons change when Islogined is set,
+            // Only requests the logout; the login and logout buttons change when IsLogined is set,
             // not here.
             WebUserHandler.AccountLogout();
 
