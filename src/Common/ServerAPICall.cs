@@ -162,7 +162,7 @@ namespace RenvoTro.Common
                                                 if (StringUtils.IsNullOrEmpty(stringICMark) || !stringICMark.Equals(stringIC))
                                                 {
                                                     ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_IC_" + key, stringIC);
-                                                    ConfigSetting.SetKeyAndVal("IMPORTANT_NOTIFY_NO_TIP", false.ToString());
+                                                    ConfigSetting.SetKeyAndVal(NotificationWnd.KEY_NO_TIP, false.ToString());
                                                 }
                                             }
                                         }

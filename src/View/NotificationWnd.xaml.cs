@@ -13,7 +13,7 @@ namespace RenvoTro.View
     /// </summary>
     public partial class NotificationWnd : WindowEx
     {
-        private const string KEY_NO_TIP = "IMPORTANT_NOTIFY_NO_TIP";
+        public const string KEY_NO_TIP = "IMPORTANT_NOTIFY_NO_TIP";
 
         private ChromiumWebBrowser browser;
         private DispatcherTimer delayTimer;
