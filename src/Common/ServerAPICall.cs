@@ -103,13 +103,13 @@ namespace RenvoTro.Common
                     long oldTime = 0, space_Time = 5000;
                     while (i < testNum)
                     {
-                        long getTime1 = TimeUtils.GetCurrentTimeMillis();
+                        long nowTime = TimeUtils.GetCurrentTimeMillis();
                         // On the first pass oldTime is 0, so no sleep happens. Later, if an
                         // attempt took 1200 ms, the wait before the next one is 5000 - 1200 = 3800
                         // ms.
-                        if ((getTime1 - oldTime) < space_Time)
+                        if ((nowTime - oldTime) < space_Time)
                         {
-                            Thread.Sleep((int)(space_Time - getTime1 + oldTime));
+                            Thread.Sleep((int)(space_Time - nowTime + oldTime));
                         }
                         oldTime = TimeUtils.GetCurrentTimeMillis();
                         Log.Info("Notification - times - { " + (i + 1) + " }.");
@@ -346,10 +346,10 @@ namespace RenvoTro.Common
             string resultStr = null;
             while (i < testNum)
             {
-                long getTime1 = TimeUtils.GetCurrentTimeMillis();
-                if ((getTime1 - oldTime) < space_Time)
+                long nowTime = TimeUtils.GetCurrentTimeMillis();
+                if ((nowTime - oldTime) < space_Time)
                 {
-                    Thread.Sleep((int)(space_Time - getTime1 + oldTime));
+                    Thread.Sleep((int)(space_Time - nowTime + oldTime));
                 }
                 oldTime = TimeUtils.GetCurrentTimeMillis();
                 Log.Info("syntime - times - { " + (i + 1) + " }.");
