@@ -84,53 +84,53 @@ namespace RenvoTro.Utils
         }
 
         /// <summary>
-        /// Split one line string to key, value, spilted by "=".
+        /// Split one line string to key, value, split by "=".
         /// </summary>
-        /// <param name="strin">The target string.</param>
-        /// <returns>The key and the value of the string, they are spilted by '='.</returns>
-        private static LineStruct AnalyseOneLine(string strin)
+        /// <param name="line">The target string.</param>
+        /// <returns>The key and the value of the string, they are split by '='.</returns>
+        private static LineStruct AnalyseOneLine(string line)
         {
             int cp = 0;
-            LineStruct LineBuf = new LineStruct();
+            LineStruct lineBuf = new LineStruct();
 
-            for (int i = 0; i < strin.Length; i++)
+            for (int i = 0; i < line.Length; i++)
             {
-                char ch = strin[i];
+                char ch = line[i];
 
                 switch (cp)
                 {
                     case 0://如果指针在第0项                      
                         // The first character always joins the key, even a blank or '=', so a
                         // non-empty line never leaves Left null.
-                        LineBuf.Left = LineBuf.Left + ch.ToString();
+                        lineBuf.Left = lineBuf.Left + ch.ToString();
                         cp++;
                         break;
 
                     case 1: //如果指针在key必须经过空格才会进入等号的判断。aaa===123
                         if (IsSpaceOrTabChar(ch)) cp++;
                         else if (ch == '=') cp += 2;
-                        else LineBuf.Left = LineBuf.Left + ch.ToString();
+                        else lineBuf.Left = lineBuf.Left + ch.ToString();
                         break;
 
                     case 2:
                         if (ch == '=') cp++;
                         else if (IsSpaceOrTabChar(ch)) continue;
-                        else return LineBuf;
+                        else return lineBuf;
                         break;
 
                     case 3:
                         if (IsSpaceOrTabChar(ch)) continue;
-                        LineBuf.Right = ch.ToString();
+                        lineBuf.Right = ch.ToString();
                         cp++;
                         break;
 
                     case 4:
-                        LineBuf.Right = LineBuf.Right + ch.ToString();
+                        lineBuf.Right = lineBuf.Right + ch.ToString();
                         break;
                 }
             }
 
-            return LineBuf;
+            return lineBuf;
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace RenvoTro.Utils
         /// <param name="path">The path to save the config.</param>
         private static void ReadAllConfig(string path)
         {
-            // If the data file dose not exist, clear the ConfigBuf and return.
+            // If the data file does not exist, clear the ConfigBuf and return.
             if (!File.Exists(path))
             {
                 // A missing file gives an empty cache, and it is still marked read, so later calls
@@ -149,15 +149,15 @@ namespace RenvoTro.Utils
                 return;
             }
 
-            LineStruct LineBuf = null;
-            List<string> TempBuf = ReadTextToList(path);
+            LineStruct lineBuf = null;
+            List<string> tempBuf = ReadTextToList(path);
 
-            for (int i = 0; i < TempBuf.Count; i++)
+            for (int i = 0; i < tempBuf.Count; i++)
             {
-                LineBuf = AnalyseOneLine(TempBuf.ElementAt(i));
-                if (LineBuf.Left == null) continue;
+                lineBuf = AnalyseOneLine(tempBuf.ElementAt(i));
+                if (lineBuf.Left == null) continue;
                 // Duplicate keys keep the last value in the file.
-                ConfigBuf[LineBuf.Left] = LineBuf.Right;
+                ConfigBuf[lineBuf.Left] = lineBuf.Right;
             }
 
             IsReadAll = true;
@@ -167,9 +167,9 @@ namespace RenvoTro.Utils
         /// Read config by key from target file.
         /// </summary>
         /// <param name="path">The file to save configs.</param>
-        /// <param name="Key">The key to read.</param>
+        /// <param name="key">The key to read.</param>
         /// <returns></returns>
-        public static string ReadConfig(string path, string Key)
+        public static string ReadConfig(string path, string key)
         {
             // Once loaded, later calls use the cache and never reread the file, even when a
             // different path is passed.
@@ -177,7 +177,7 @@ namespace RenvoTro.Utils
 
             string data = "";
             // TryGetValue sets data to null on a miss, so a missing key returns null, not "".
-            ConfigBuf.TryGetValue(Key, out data);
+            ConfigBuf.TryGetValue(key, out data);
             return data;
         }
 
@@ -186,7 +186,7 @@ namespace RenvoTro.Utils
         /// </summary>
         /// <param name="dic">The dictionary contains Key and Value</param>
         /// <returns>The Key and Value string.</returns>
-        private static string Dictionary_to_string(Dictionary<string, string> dic)
+        private static string DictionaryToString(Dictionary<string, string> dic)
         {
             string ainfo = "";
             string ss = null;
@@ -196,12 +196,10 @@ namespace RenvoTro.Utils
                 // Lines that were not key=value pairs are lost on rewrite.
                 if (StringUtils.IsNullOrEmpty(dic.ElementAt(i).Key)) continue;
 
-                ss = dic.ElementAt(i).Key.ToString() + "=";
+                ss = dic.ElementAt(i).Key + "=";
 
                 if (!StringUtils.IsNullOrEmpty(dic.ElementAt(i).Value))
-                    ss += dic.ElementAt(i).Value.ToString();
-                else
-                    ss = ss ?? "";
+                    ss += dic.ElementAt(i).Value;
 
                 ainfo = ainfo + ss + "\r\n";
             }
@@ -213,36 +211,36 @@ namespace RenvoTro.Utils
         /// Write with key and value to specified file.
         /// </summary>
         /// <param name="path">The file to write.</param>
-        /// <param name="Key">The key to mark the value.</param>
+        /// <param name="key">The key to mark the value.</param>
         /// <param name="data">The data to write into file with key-value format.</param>
-        public static void WriteConfig(string path, string Key, string data)
+        public static void WriteConfig(string path, string key, string data)
         {
             // Loading first keeps every existing key in the full-file rewrite that follows.
             if (!IsReadAll) ReadAllConfig(path);
 
-            UpdateKeyValue(Key, data);
+            UpdateKeyValue(key, data);
             // The whole file is rewritten from the cache in dictionary order, with "\r\n" line
             // endings.
-            WriteText(path, Dictionary_to_string(ConfigBuf));
+            WriteText(path, DictionaryToString(ConfigBuf));
 
         }
 
         /// <summary>
         /// Write the key-value into global cache.
         /// </summary>
-        /// <param name="Key">The key to mark the value.</param>
+        /// <param name="key">The key to mark the value.</param>
         /// <param name="data">The data to write.</param>
-        private static void UpdateKeyValue(string Key, string data)
+        private static void UpdateKeyValue(string key, string data)
         {
             if (ConfigBuf == null) return;
 
-            if (!ConfigBuf.ContainsKey(Key))
+            if (!ConfigBuf.ContainsKey(key))
             {
-                ConfigBuf.Add(Key, data);
+                ConfigBuf.Add(key, data);
             }
             else
             {
-                ConfigBuf[Key] = data;
+                ConfigBuf[key] = data;
             }
 
         }
