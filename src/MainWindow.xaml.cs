@@ -920,11 +920,11 @@ namespace RenvoTro
                     {
                         if (null != this.SettingDisWnd)
                         {
-                            bool IsChecked = bool.Parse(parm.ToString());
+                            bool isChecked = bool.Parse(parm.ToString());
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
-                                int IfShow = IsChecked ? 1 : 0;
-                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                int isShow = isChecked ? 1 : 0;
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, isShow, SettingWindowVM.WaterMask);
                             }
                         }
                         //判断用户是否为VIP
@@ -941,9 +941,9 @@ namespace RenvoTro
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
                                 String mask = parm.ToString();
-                                int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
+                                int isShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
                                 //水印参数(自定义文字，颜色自定义)
-                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, mask);
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, isShow, mask);
                                 //判断用户是否为VIP
                                 if (!WebUserHandler.IsVip())
                                     return;
@@ -959,8 +959,8 @@ namespace RenvoTro
                         {
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
-                                int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
-                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                int isShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, isShow, SettingWindowVM.WaterMask);
                             }
                         }
                     }
@@ -972,8 +972,8 @@ namespace RenvoTro
                         {
                             if (this.DeviceDictionary.ContainsKey(this.SettingDisWnd))
                             {
-                                int IfShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
-                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, IfShow, SettingWindowVM.WaterMask);
+                                int isShow = SettingWindowVM.IsShowWatermark ? 1 : 0;
+                                UpdateMirrorPar(this.DeviceDictionary[this.SettingDisWnd], SettingWindowVM.DecodingModeRadioChecked, isShow, SettingWindowVM.WaterMask);
                                 DeviceConfigSetting.SetKeyAndVal(this.SettingDisWnd.DeviceConfigPath, DeviceConfigSetting.KEY_DECODING_MODE, parm.ToString());
                             }
                         }

@@ -85,13 +85,13 @@ namespace RenvoTro
                     break;
                 case Constants.V_SETTING_CHANGE_ENABLE:
                     // obj must be a bool here, or the cast throws.
-                    bool visb = (bool)obj;
-                    ScreenSetTab.Visibility = visb==true? Visibility.Visible:Visibility.Collapsed ;
+                    bool visible = (bool)obj;
+                    ScreenSetTab.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
                     SoundSetTab.Visibility = ScreenSetTab.Visibility;
                     ClientSettingsTab.Visibility = ScreenSetTab.Visibility;
                     // Hiding the tabs may hide the selected one, so selection moves to index 2,
                     // the recording tab, which stays visible.
-                    if (!visb)
+                    if (!visible)
                     {
                         tabControl.SelectedIndex = 2;
                     }

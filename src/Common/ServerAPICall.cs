@@ -100,16 +100,16 @@ namespace RenvoTro.Common
                     // The request is tried at most three times, with at least 5000 ms between
                     // attempt starts, and the loop stops at the first true result.
                     int i = 0, testNum = 3;
-                    long oldTime = 0, space_Time = 5000;
+                    long oldTime = 0, interval = 5000;
                     while (i < testNum)
                     {
                         long nowTime = TimeUtils.GetCurrentTimeMillis();
                         // On the first pass oldTime is 0, so no sleep happens. Later, if an
                         // attempt took 1200 ms, the wait before the next one is 5000 - 1200 = 3800
                         // ms.
-                        if ((nowTime - oldTime) < space_Time)
+                        if ((nowTime - oldTime) < interval)
                         {
-                            Thread.Sleep((int)(space_Time - nowTime + oldTime));
+                            Thread.Sleep((int)(interval - nowTime + oldTime));
                         }
                         oldTime = TimeUtils.GetCurrentTimeMillis();
                         Log.Info("Notification - times - { " + (i + 1) + " }.");
@@ -342,14 +342,14 @@ namespace RenvoTro.Common
         public static void SynchronizationTime()
         {
             int i = 0, testNum = 3;
-            long oldTime = 0, space_Time = 3000;
+            long oldTime = 0, interval = 3000;
             string resultStr = null;
             while (i < testNum)
             {
                 long nowTime = TimeUtils.GetCurrentTimeMillis();
-                if ((nowTime - oldTime) < space_Time)
+                if ((nowTime - oldTime) < interval)
                 {
-                    Thread.Sleep((int)(space_Time - nowTime + oldTime));
+                    Thread.Sleep((int)(interval - nowTime + oldTime));
                 }
                 oldTime = TimeUtils.GetCurrentTimeMillis();
                 Log.Info("syntime - times - { " + (i + 1) + " }.");
