@@ -281,7 +281,7 @@ namespace RenvoTro.ViewModel
         }
 
         /// <summary>
-        /// Exs the edit button command.
+        /// Runs the edit button command.
         /// </summary>
         /// <param name="obj">Object.</param>
         public void ExEditBtnCommand(object obj)
@@ -290,7 +290,7 @@ namespace RenvoTro.ViewModel
         }
 
         /// <summary>
-        /// Exs the save button command.
+        /// Runs the save button command.
         /// </summary>
         /// <param name="obj">Object.</param>
         public void ExSaveBtnCommand(object obj)

@@ -135,7 +135,7 @@ namespace RenvoTro.ViewModel
             set
             {
                 this.isLogined = value;
-                this.IsOrNotLoginBtnShow(value);
+                this.ShowLoginOrLogoutBtn(value);
             }
         }
         #endregion
@@ -267,7 +267,7 @@ namespace RenvoTro.ViewModel
         /// <summary>
         /// Keeps the two buttons mutually exclusive: exactly one of login and logout is Visible.
         /// </summary>
-        public void IsOrNotLoginBtnShow(bool isLogin)
+        public void ShowLoginOrLogoutBtn(bool isLogin)
         {
             if (isLogin == true)
             {
